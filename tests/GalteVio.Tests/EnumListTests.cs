@@ -1,0 +1,15 @@
+using GalteVio.Enums;
+using Xunit;
+
+namespace GalteVio.Tests
+{
+    public class EnumListTests
+    {
+        [Fact]
+        public void DescriptionOfNamedMemberAndNoneForUnnamedValue()
+        {
+            Assert.Equal("English", EnumList.GetEnumDescription(EnumList.LanguageEnums.en));
+            Assert.Null(EnumList.GetEnumDescription((EnumList.LanguageEnums)7));
+        }
+    }
+}
