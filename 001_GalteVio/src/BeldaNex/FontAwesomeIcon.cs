@@ -9,6 +9,20 @@ namespace BeldaNex
     public class FontAwesomeIcon
     {
         /// <summary>
+        /// Cross and tick, the glyphs that mark a rejected or an accepted tag.
+        /// </summary>
+        public const string Close = "\uF00D";
+        public const string Check = "\uF00C";
+        public string ICON_TIMES => Close;
+        public string ICON_CHECK => Check;
+        public SolidIcons Solid { get; } = new SolidIcons();
+        public class SolidIcons
+        {
+            public string Times => Close;
+            public string Check => FontAwesomeIcon.Check;
+        }
+
+        /// <summary>
         /// Each member carries its glyph as a Description attribute, so reading the glyph needs
         /// reflection over that attribute.
         /// </summary>

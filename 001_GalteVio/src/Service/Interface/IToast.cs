@@ -1,0 +1,7 @@
+namespace GalteVio.Service.Interface
+{
+    public interface IToast
+    {
+        void Show(string message);
+    }
+}
