@@ -25,7 +25,7 @@ namespace GalteVio.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class MainPage : ContentPage
     {
-        public Request request;
+        public Request request = new Request();
         public EnumList.TransitionType transitionType;
         public VMHome PageViewModel;
         public MainPage()
@@ -105,6 +105,22 @@ namespace GalteVio.Views
                 {
                     await Device.InvokeOnMainThreadAsync(async () =>
                     {
+                        Action openStore = () => Launcher.TryOpenAsync("https://play.google.com/store/apps/details?id=com.galtevio");
+                        switch (statusUpdate)
+                        {
+                            case EnumList.UpdateStatusEnums.Optional:
+                                // "Later" stores the server version as skipped, so the same
+                                // optional version is not offered again.
+                                new CustomAlerPopPopup("Thông báo",
+                                    string.IsNullOrEmpty(updateInfo) ? "Đã có phiên bản mới trên kho ứng dụng!" : updateInfo,
+                                    "Để sau", "Cập nhật", openStore, () => CommonMethods.SetSkipAppVersion(serverVersion));
+                                break;
+                            case EnumList.UpdateStatusEnums.Required:
+                                new CustomAlerPopPopup("Thông báo",
+                                    string.IsNullOrEmpty(updateInfo) ? "Đã có phiên bản mới trên kho ứng dụng, vui lòng cập trước khi sử dụng!" : updateInfo,
+                                    "Cập nhật", openStore);
+                                break;
+                        }
                     });
                 }
             });
@@ -116,8 +132,11 @@ namespace GalteVio.Views
             await popupBusy.PushOneRgPopup(true);
             await Task.Run(async () =>
             {
-
+                // The bases must be known before the update check, which calls the server through them.
+                await CommonMethods.GetApiURLDomainFromServer();
             });
+            await Device.InvokeOnMainThreadAsync(() => popupBusy.RemoveRgPopup(true));
+            await CheckAppUpdate();
         }
 
         private void CreateAnimationText()

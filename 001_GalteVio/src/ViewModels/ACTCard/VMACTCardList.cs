@@ -70,14 +70,14 @@ namespace GalteVio.ViewModels.ACTCard
                                 // The card leaves the list only when the success popup's callback
                                 // runs, not when the response arrives.
                                 ItemSource.Remove(data);
-                            }, fontSize: 14);
+                            }, FontSize: 14);
                         }
                         else
                         {
                             new CustomAlerPopPopup(App.translateMarkup.GetTranslate("MessageBoxNotification"), model.message, App.translateMarkup.GetTranslate("CloseButton"), () =>
                             {
 
-                            }, fontSize: 14);
+                            }, FontSize: 14);
                         }
 
                         // This runs after either branch, so the busy popup is cleared whether the
@@ -85,7 +85,7 @@ namespace GalteVio.ViewModels.ACTCard
                         busyPopup.RemoveRgPopup();
                     });
                 });
-            }, fontSize: 14);
+            }, FontSize: 14);
         }
 
         private async void ClosePageAction()

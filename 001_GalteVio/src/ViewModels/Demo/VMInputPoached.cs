@@ -10,6 +10,7 @@ using Xamarin.Forms;
 using Plugin.NFC;
 using Xamarin.Forms.Xaml;
 using static GalteVio.Common.Utils.CommonMethods;
+using GalteVio.Models;
 using GalteVio.Models.Demo;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.ViewModels.RFID;
@@ -21,7 +22,6 @@ using GalteVio.Service.Interface;
 using Rg.Plugins.Popup.Services;
 using GalteVio.Views.Demo;
 using Newtonsoft.Json;
-using GalteVio.ViewModels.Menu;
 using GalteVio.Service;
 
 namespace GalteVio.ViewModels.Demo

@@ -1,5 +1,5 @@
 using GalteVio.Common.Utils;
-using GalteVio.Enums.EnumList;
+using static GalteVio.Enums.EnumList;
 using GalteVio.Models.Account;
 using GalteVio.Models.Flyout;
 using GalteVio.Service.Implement;

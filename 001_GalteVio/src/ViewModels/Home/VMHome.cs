@@ -1,7 +1,7 @@
 using GalteVio.Common.Bussiness;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
-using GalteVio.Enums.EnumList;
+using static GalteVio.Enums.EnumList;
 using GalteVio.MarkupExtend;
 using GalteVio.Models.Account;
 using GalteVio.Resources.Language;

@@ -75,11 +75,11 @@ namespace GalteVio.ViewModels.Journey
             set => SetProperty(ref _thongTinNhaUngDung, value);
         }
 
-        private MVeSelneBex _thongTinSelneBex;
-        public MVeSelneBex ThongTinSelneBex
+        private MVeTrueData _thongTinTrueData;
+        public MVeTrueData ThongTinTrueData
         {
-            get => _thongTinSelneBex;
-            set => SetProperty(ref _thongTinSelneBex, value);
+            get => _thongTinTrueData;
+            set => SetProperty(ref _thongTinTrueData, value);
         }
 
         private MVeBaoHiem _thongTinBaoHiem;
@@ -310,7 +310,7 @@ namespace GalteVio.ViewModels.Journey
                                 ThongTinNhaMayCheBien = new MThongTinNhaMayCheBien();
                                 ThongTinSanPhamTruyXuat = new MThongTinSanPhamTruyXuat();
                                 ThongtinGS1 = new MThongTinGS1();
-                                ThongTinSelneBex = new MVeSelneBex();
+                                ThongTinTrueData = new MVeTrueData();
                                 ThongTinBaoHiem = new MVeBaoHiem();
                                 ThongTinHienThiThem = new List<MThongTinHienThiThem>();
                                 ThongTinDongGoiSanPham = new List<MThongTinSanPhamDongGoi>();
@@ -378,7 +378,7 @@ namespace GalteVio.ViewModels.Journey
                                     ThongTinNhaMayCheBien = returnWhat.Data.FirstOrDefault().ThongTinNhaMayCheBien;
                                     ThongTinSanPhamTruyXuat = returnWhat.Data.FirstOrDefault().ThongTinSanPhamTruyXuat;
                                     ThongtinGS1 = returnWhat.Data.FirstOrDefault().ThongTinGS1;
-                                    ThongTinSelneBex = returnWhat.Data.FirstOrDefault().ThongTinSelneBex;
+                                    ThongTinTrueData = returnWhat.Data.FirstOrDefault().ThongTinTrueData;
                                     ThongTinBaoHiem = returnWhat.Data.FirstOrDefault().ThongTinBaoHiem;
                                     // Type 2 entries get one web source per URLPath entry, at the
                                     // same index: strings that ContainHTML accepts are shown as

@@ -124,7 +124,7 @@ namespace GalteVio.ViewModels.Journey
         {
             // Lat and Lng are read with .Value, so this throws unless a result with both
             // coordinates is present.
-            await PopupNavigation.Instance.PushAsync(new MapPopupPage(ThongTinHanhTrinh.Lat.Value, ThongTinHanhTrinh.Lng.Value, ThongTinHanhTrinh.TenSanPham, ThongTinHanhTrinh.ThoiGianGhiDuLieu), true);
+            await PopupNavigation.Instance.PushAsync(new MapPopupPage((double)ThongTinHanhTrinh.Lat.Value, (double)ThongTinHanhTrinh.Lng.Value, ThongTinHanhTrinh.TenSanPham, ThongTinHanhTrinh.ThoiGianGhiDuLieu), true);
 
         }
         async Task ProductJourneyAction()

@@ -203,7 +203,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                  List<string> rsl = ExtensionMethods.GetListOfTagRFID(Model.message);
                                  if (rsl?.Count > 0)
                                  {
-                                     var fontHelper = new CustomControls.FontAwesomeIcon();
+                                     var fontHelper = new BeldaNex.FontAwesomeIcon();
                                      // Tags named in the message get a red cross glyph, every
                                      // other tag a green check. When the message names no tags,
                                      // statuses are left unchanged.

@@ -36,7 +36,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
         private string _searchText = "";
         private List<MBoxName> _listName;
         private MBoxName _selectedName;
-        private ObservableCollection<TagSelneBex> _listTag;
+        private ObservableCollection<TagTrueData> _listTag;
         private bool _showListID;
         private bool _showScanStage;
         private bool _showScanTagButton;
@@ -78,7 +78,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             get { return _rootTagID; }
             set { SetProperty(ref _rootTagID, value); }
         }
-        public ObservableCollection<TagSelneBex> ListTag
+        public ObservableCollection<TagTrueData> ListTag
         {
             get { return _listTag; }
             set { SetProperty(ref _listTag, value); }
@@ -426,7 +426,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
         void Init()
         {
             transitionType = Device.RuntimePlatform == "Android" ? EnumList.TransitionType.Horizontal : EnumList.TransitionType.Vertical;
-            _listTag = new ObservableCollection<TagSelneBex>();
+            _listTag = new ObservableCollection<TagTrueData>();
             ListName = new List<MBoxName>();
 
             #region Command
@@ -497,7 +497,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             {
                 // New tags go to the top. NoID is the count before insertion plus one, so with 4
                 // tags in the list the new entry gets 5 and the numbering shows scan order.
-                ListTag.Insert(0, new TagSelneBex
+                ListTag.Insert(0, new TagTrueData
                 {
                     NoID = ListTag.Count + 1,
                     ProductID = null,
@@ -554,7 +554,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                 // is always an NFC hex ID.
                 if (ListTag.Where(x => x.StickID == _StickID).FirstOrDefault() == null)
                 {
-                    ListTag.Insert(0, new TagSelneBex
+                    ListTag.Insert(0, new TagTrueData
                     {
                         NoID = ListTag.Count + 1,
                         ProductID = null,

@@ -50,7 +50,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
         bool _showListID;
         bool _showScanTagButton;
         bool _showCamera;
-        ObservableCollection<TagSelneBex> _list;
+        ObservableCollection<TagTrueData> _list;
         ICommand _loadListOfCustomersCommand;
         ICommand _confirmCommand;
         ICommand _closePageCommand;
@@ -70,7 +70,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
         public bool ShowListID { get => _showListID; set => SetProperty(ref _showListID, value); }
         public bool ShowScanTagButton { get => _showScanTagButton; set => SetProperty(ref _showScanTagButton, value); }
         public bool ShowCamera { get => _showCamera; set => SetProperty(ref _showCamera, value); }
-        public ObservableCollection<TagSelneBex> List { get => _list; set => SetProperty(ref _list, value); }
+        public ObservableCollection<TagTrueData> List { get => _list; set => SetProperty(ref _list, value); }
         public string NameItemSelect { get => _nameItemSelect; set => SetProperty(ref _nameItemSelect, value); }
         public ICommand LoadListOfCustomersCommand { get => _loadListOfCustomersCommand; set => SetProperty(ref _loadListOfCustomersCommand, value); }
         public ICommand ConfirmCommand { get => _confirmCommand; set => SetProperty(ref _confirmCommand, value); }
@@ -293,7 +293,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             //Đăng ký nguồn thay đổi tranpastion
             MessagingCenter.Instance.Subscribe<byte[]>(this, EnumList.KeyValue.OutputWarehouse.GetDescription(), RequestRFIDTag);
 
-            _list = new ObservableCollection<TagSelneBex>();
+            _list = new ObservableCollection<TagTrueData>();
 
             // Customer starts as an empty object so ConfirmAction can read its fields before
             // anything is picked.
@@ -382,7 +382,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             {
                 // Newest tags go on top, and NoID is the count before insertion plus one. After
                 // three scans the rows read 3, 2, 1 from top to bottom.
-                _list.Insert(0, new TagSelneBex
+                _list.Insert(0, new TagTrueData
                 {
                     NoID = _list.Count + 1,
                     ProductID = IDProduct,
@@ -424,7 +424,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                     var ishave = List.Where(x => x.StickID == _StickID).FirstOrDefault();
                     if (ishave == null)
                     {
-                        _list.Insert(0, new TagSelneBex
+                        _list.Insert(0, new TagTrueData
                         {
                             NoID = _list.Count + 1,
                             ProductID = IDProduct,

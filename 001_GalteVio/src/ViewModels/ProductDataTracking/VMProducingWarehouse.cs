@@ -10,6 +10,7 @@ using GalteVio.Models;
 using GalteVio.Models.ProductDataTracking;
 using GalteVio.ViewModels.RFID;
 using GalteVio.Common.Bussiness;
+using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
 using GalteVio.Enums;
 using Plugin.NFC;

@@ -3,7 +3,7 @@ using GalteVio.Common.Bussiness;
 using GalteVio.Common.Graphics;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
-using GalteVio.Enums.EnumList;
+using static GalteVio.Enums.EnumList;
 using GalteVio.Models;
 using GalteVio.Models.ProductDataTracking;
 using GalteVio.Models.ProductMaterial;

@@ -73,7 +73,7 @@ namespace GalteVio.Views.ListRFID
                 Task.Run(() =>
                 {
                     RFIDResult result = new RFIDResult();
-                    if (this.request.Requests(ref result, Enums.EnumList.API_URL.api_clear_data_truedata_tag.GetDescription(), new RFIDRequest { truedata_id = item.rfidkey }))
+                    if (this.request.Requests(ref result, Enums.EnumList.API_URL.api_clear_data_selnebex_tag.GetDescription(), new RFIDRequest { truedata_id = item.rfidkey }))
                     {
                         if (result.success == true)
                         {
