@@ -1,4 +1,3 @@
-using GalteVio.ViewAction;
 using GalteVio.Views.Logistic;
 using Rg.Plugins.Popup.Services;
 using System;

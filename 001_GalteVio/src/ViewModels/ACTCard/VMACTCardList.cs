@@ -4,15 +4,10 @@ using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
-using GalteVio.Common.Request;
-using GalteVio.Common.Services;
 using GalteVio.Common.Utils;
-using GalteVio.Models.Address;
 using GalteVio.Models.ACTCard;
-using GalteVio.Common.Models;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Views.PopupView;
-using GalteVio.Views.Tbl_TrueDataPage;
 
 namespace GalteVio.ViewModels.ACTCard
 {

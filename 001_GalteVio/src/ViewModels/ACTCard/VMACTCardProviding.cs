@@ -1,13 +1,10 @@
-using Microsoft.AppCenter.Analytics;
 using GalteVio.Common.Bussiness;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
 using GalteVio.Models;
 using GalteVio.Models.ACTCard;
-using GalteVio.Service.Ado;
 using GalteVio.Service.Implement;
 using GalteVio.Service.Interface;
-using GalteVio.Services;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Views.Account;
 using GalteVio.Views.ACTCard.ACTCardProviding;

@@ -2,7 +2,6 @@ using GalteVio.Common.Utils;
 using GalteVio.Models;
 using GalteVio.Models.Account;
 using GalteVio.Models.Category;
-using GalteVio.Resource.Language;
 using GalteVio.Views.PopupView.Category;
 using GalteVio.Views.PopupView;
 using Rg.Plugins.Popup.Pages;

@@ -1,6 +1,5 @@
 using GalteVio.Common.Utils;
 using GalteVio.Models.Account;
-using GalteVio.Models.Account.UserResponeApi;
 using GalteVio.Models.Demo;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Views.Account;

@@ -14,7 +14,6 @@ using GalteVio.Models;
 using GalteVio.Models.Demo;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.ViewModels.RFID;
-using GalteVio.Common.Config.Language;
 using GalteVio.Common.Utils;
 using GalteVio.Views.PopupView;
 using GalteVio.Models.GateUser;

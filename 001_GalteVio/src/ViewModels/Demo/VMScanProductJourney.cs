@@ -1,8 +1,6 @@
 using Newtonsoft.Json;
-using GalteVio.Common.Data.SQLite;
 using GalteVio.Common.Utils;
 using GalteVio.Models.Demo;
-using GalteVio.Resources.i18n;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Views.Demo;
 using GalteVio.Views.PopupView;

@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using System.Windows.Input;
 using Xamarin.Forms;
 using Rg.Plugins.Popup.Services;
-using GalteVio.Common.BaseHttpService;
 using GalteVio.Common.Utils;
 using GalteVio.Views.Journey;
 using GalteVio.Models.ProductJourney;

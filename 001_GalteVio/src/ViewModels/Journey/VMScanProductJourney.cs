@@ -1,9 +1,7 @@
-using GalteVio.AppService;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
 using GalteVio.Models.ProductJourney;
 using GalteVio.ViewModels.BindingContextExtend;
-using GalteVio.Views.Authen;
 using GalteVio.Views.Journey;
 using GalteVio.Views.PopupView;
 using GalteVio.Views.PopupView.Image;

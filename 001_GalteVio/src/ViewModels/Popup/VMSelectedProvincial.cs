@@ -8,7 +8,6 @@ using Xamarin.Forms;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Models.Category;
 using GalteVio.Common.Bussiness;
-using GalteVio.Common.Services;
 using GalteVio.Common.Utils;
 namespace GalteVio.ViewModels.Popup
 {

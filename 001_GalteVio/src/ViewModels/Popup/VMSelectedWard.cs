@@ -1,5 +1,4 @@
 using GalteVio.Common.Bussiness;
-using GalteVio.Common.Services;
 using GalteVio.Common.Utils;
 using GalteVio.Models.Category;
 using GalteVio.ViewModels.BindingContextExtend;

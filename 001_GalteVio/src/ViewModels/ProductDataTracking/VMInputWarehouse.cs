@@ -5,7 +5,6 @@ using GalteVio.Enums;
 using GalteVio.Models;
 using GalteVio.Models.ProductDataTracking;
 using GalteVio.ViewModels.BindingContextExtend;
-using GalteVio.ViewModels.Login;
 using GalteVio.ViewModels.RFID;
 using GalteVio.Views.PopupView;
 using Plugin.NFC;

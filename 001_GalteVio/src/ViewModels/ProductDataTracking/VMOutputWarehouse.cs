@@ -1,13 +1,11 @@
 using GalteVio.Common.Bussiness;
 using GalteVio.Common.Utils;
-using GalteVio.Daos;
 using GalteVio.Enums;
 using GalteVio.Models;
 using GalteVio.Models.ProductDataTracking;
 using GalteVio.Models.SuperUser;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.ViewModels.RFID;
-using GalteVio.Views.Content.RFID.Export;
 using GalteVio.Views.PopupView;
 using Plugin.NFC;
 using Rg.Plugins.Popup.Services;

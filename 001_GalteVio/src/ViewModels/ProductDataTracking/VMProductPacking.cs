@@ -1,6 +1,5 @@
 using Newtonsoft.Json;
 using GalteVio.Common.Bussiness;
-using GalteVio.Common.Graphics;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
 using static GalteVio.Enums.EnumList;

@@ -1,11 +1,9 @@
 using FFImageLoading.Forms;
 using BeldaNex;
 using GalteVio.Common.Bussiness;
-using GalteVio.Common.Services;
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
 using GalteVio.Models;
-using GalteVio.Models.ModelRequestNFC;
 using GalteVio.Models.ProductDataTracking;
 using GalteVio.Models.ProductMaterial;
 using GalteVio.Service.Interface;

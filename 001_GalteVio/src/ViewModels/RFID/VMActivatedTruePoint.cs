@@ -2,7 +2,6 @@ using GalteVio.Common.Markups;
 using GalteVio.Common.Utils;
 using GalteVio.Models;
 using GalteVio.Service.Interface;
-using GalteVio.Service.Service;
 using GalteVio.ViewModels.BindingContextExtend;
 using GalteVio.Views.PopupView;
 using GalteVio.Views.RFIDResult;

@@ -1,11 +1,9 @@
 using System;
 using Newtonsoft.Json;
 using GalteVio.Common.Bussiness;
-using GalteVio.Common.Constants;
 using GalteVio.Common.Helpers;
 using GalteVio.Models;
 using GalteVio.Models.Flyout;
-using GalteVio.Models.Registration;
 using GalteVio.Views.PopupView;
 using Rg.Plugins.Popup.Services;
 using Xamarin.Forms;

@@ -1,4 +1,3 @@
-using GalteVio.ViewAction;
 using System;
 using System.Threading.Tasks;
 using NFCForms = Plugin.NFC;

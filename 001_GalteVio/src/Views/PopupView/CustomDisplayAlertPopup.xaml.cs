@@ -1,5 +1,4 @@
 using GalteVio.ViewModels.BindingContextExtend;
-using GalteVio.Views.AppView;
 using Rg.Plugins.Popup.Services;
 using Xamarin.CommunityToolkit.UI.Views;
 using Xamarin.Forms;

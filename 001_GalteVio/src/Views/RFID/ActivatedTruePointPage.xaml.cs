@@ -1,4 +1,3 @@
-using GalteVio.Common.Plugin;
 using GalteVio.ViewModels.RFID;
 using Plugin.NFC;
 using Xamarin.CommunityToolkit.Extensions;

@@ -1,16 +1,6 @@
 using Newtonsoft.Json;
-using BeldaNex.ViewModels.Controls.Bases;
-using BeldaNex.ViewModels.Controls.DialogLoading;
-using BeldaNex.ViewModels.Controls.FormControls;
-using GalteVio.Common.Constants;
-using GalteVio.Common.Extensions;
-using GalteVio.Common.Handlers;
 using GalteVio.Common.Helpers;
-using GalteVio.Common.Models.BodyRequests;
 using GalteVio.Common.Models.BodyResponses;
-using GalteVio.Common.Models.Entities;
-using GalteVio.Common.Services;
-using GalteVio.Common.Services.APIServices;
 using Rg.Plugins.Popup.Services;
 using System;
 using System.Collections.Generic;

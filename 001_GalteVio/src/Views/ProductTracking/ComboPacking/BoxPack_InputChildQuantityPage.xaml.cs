@@ -6,11 +6,9 @@ using Xamarin.Forms.Xaml;
 using GalteVio.Common;
 using GalteVio.Common.Markups;
 using GalteVio.Resources.Font;
-using GalteVio.Resources.Texts;
 using GalteVio.ViewModels.ProductDataTracking;
 using BeldaNex;
 using Xamarin.Essentials;
-using Microsoft.AppCenter.Analytics;
 using GalteVio.ViewModels.NavigationBar;
 
 namespace GalteVio.Views.ProductTracking.ComboPacking
