@@ -13,7 +13,6 @@ using ZXing;
 using GalteVio.ViewModels.Journey;
 using GalteVio.Views.PopupView;
 using GalteVio.Views.PopupView.Image;
-using static GalteVio.Common.Constant;
 using System.Collections.ObjectModel;
 using GalteVio.Common;
 
