@@ -53,7 +53,7 @@ namespace GalteVio.Common.Utils
         /// <summary>
         /// A tag id as upper-case hex with no separators, e.g. 04A1B2C3D4E5F6.
         /// </summary>
-        public static string ByteArrayToHexString(this byte[] bytes)
+        public static string ByteArrayToHexString(byte[] bytes)
             => bytes == null ? string.Empty : string.Concat(bytes.Select(b => b.ToString("X2")));
 
         /// <summary>

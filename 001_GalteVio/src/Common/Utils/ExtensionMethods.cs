@@ -87,6 +87,8 @@ namespace GalteVio.Common.Utils
             return $"#{c(color.A):X2}{c(color.R):X2}{c(color.G):X2}{c(color.B):X2}";
         }
 
+        public static string ByteArrayToHexString(this byte[] bytes) => CommonMethods.ByteArrayToHexString(bytes);
+
         public static bool IsEmptyOrWhiteSpaceOrNull(this string value) => string.IsNullOrWhiteSpace(value);
 
         public static string IsNullOrEmptyThen(this string value, string fallback) => string.IsNullOrEmpty(value) ? fallback : value;
