@@ -7,7 +7,7 @@ namespace GalteVio.Common.Markups
     [ContentProperty("Source")]
     public class EmbeddedImageResourceMarkup : IMarkupExtension
     {
-        public string Source;
+        public string Source { get; set; }
         public object ProvideValue(IServiceProvider serviceProvider)
         {
             // A null Source gives a null image source rather than a resource lookup.
