@@ -22,7 +22,7 @@ namespace GalteVio.Common.Bussiness
         /// <summary>
         /// The one setting: environment variable GALTEVIO_API, the base of the start-up domain call.
         /// </summary>
-        public static readonly string ConfigBase = string.IsNullOrWhiteSpace(Environment.GetEnvironmentVariable("GALTEVIO_API"))
+        public static string ConfigBase => string.IsNullOrWhiteSpace(Environment.GetEnvironmentVariable("GALTEVIO_API"))
             ? "http://127.0.0.1:5080" : Environment.GetEnvironmentVariable("GALTEVIO_API");
 
         /// <summary>

@@ -81,11 +81,12 @@ namespace GalteVio.Common.Utils
 
         /// <summary>
         /// Asks the server (base GALTEVIO_API) for the API, API_Upload and API_User bases and keeps
-        /// them for Request; a base the answer lacks falls back to API, and a failed lookup keeps
-        /// the setting's base.
+        /// them for Request; a base the answer lacks falls back to API, and a failed lookup leaves
+        /// all three on the setting's base.
         /// </summary>
         public static Task GetApiURLDomainFromServer() => Task.Run(() =>
         {
+            Request.ApiBase = Request.ApiUploadBase = Request.ApiUserBase = Request.ConfigBase;
             var model = new MApiUrlDomain_RS();
             if (!Request.Post(Request.ConfigBase, ref model, ApiDomainRoute, new MApiUrlDomain_RQ { Key = AppKey, OS = OS })
                 || !model.isSuccess || model.Data == null)
