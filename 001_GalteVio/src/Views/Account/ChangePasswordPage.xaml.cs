@@ -4,7 +4,6 @@ using GalteVio.ViewModels.Account;
 
 namespace GalteVio.Views.Account
 {
-    [XamlFilePath("Views/Account/ChangePasswordPage.xaml")]
     public partial class ChangePasswordPage : ContentPage
     {
 
