@@ -15,7 +15,7 @@ public static class ServerApp
         b.WebHost.UseUrls(url);
         var app = b.Build();
         var api = new Api(app, Store.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));
-        Accounts.Map(api);
+        Accounts.Map(api); TruePoints.Map(api); Tracking.Map(api);
         app.StartAsync().GetAwaiter().GetResult();
         return app;
     }
@@ -50,6 +50,10 @@ public class Ctx
     public List<string> L(string n) => N(n) is JsonArray a ? a.Select(x => x is JsonValue v && v.TryGetValue<string>(out var s) ? s : x?.ToJsonString()).ToList() : new List<string>();
     public List<int> LI(string n) => N(n) is JsonArray a ? a.Where(x => x is JsonValue).Select(x => (int)x.GetValue<double>()).ToList() : new List<int>();
     public JsonArray A(string n) => N(n) as JsonArray ?? new JsonArray();
+    /// <summary>Tag ids of list n, normalised (trimmed, upper case, distinct); the spelling sent is kept for messages.</summary>
+    public List<string> Ids(string n) => L(n).Select(Id).Where(x => !string.IsNullOrEmpty(x)).Distinct().ToList();
+    public string Id(string raw) { var id = Store.Norm(raw); if (!string.IsNullOrEmpty(id)) Sent.TryAdd(id, raw.Trim()); return id; }
+    public readonly Dictionary<string, string> Sent = new();
     /// <summary>The user named by field n, or null when unknown or deleted.</summary>
     public User U(string n) => St.UserById(S(n));
 }
@@ -92,12 +96,12 @@ public class Api
 
     /// <summary>Refusal naming tags: the rejected ids go inside the last [...] of the message (what GetListOfTagRFID reads),
     /// item tags also in ErrorTagsUnit, a parent tag in ErrorTagsBox.</summary>
-    public static Dictionary<string, object> FailTags(Dictionary<string, string> bad, string parent = null)
+    public static Dictionary<string, object> FailTags(Ctx c, Dictionary<string, string> bad, string parent = null)
     {
-        var ids = bad.Keys.ToList();
-        var d = Fail(string.Join("; ", bad.Values.Distinct()) + ": [" + string.Join(", ", ids) + "]");
-        d["ErrorTagsUnit"] = ids.Where(x => x != parent).ToList();
-        if (parent != null && bad.ContainsKey(parent)) d["ErrorTagsBox"] = new List<string> { parent };
+        string orig(string id) => c.Sent.GetValueOrDefault(id, id);
+        var d = Fail(string.Join("; ", bad.Values.Distinct()) + ": [" + string.Join(", ", bad.Keys.Select(orig)) + "]");
+        d["ErrorTagsUnit"] = bad.Keys.Where(x => x != parent).Select(orig).ToList();
+        if (parent != null && bad.ContainsKey(parent)) d["ErrorTagsBox"] = new List<string> { orig(parent) };
         return d;
     }
 }
