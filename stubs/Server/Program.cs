@@ -15,7 +15,7 @@ public static class ServerApp
         b.WebHost.UseUrls(url);
         var app = b.Build();
         var api = new Api(app, Store.Load(seedPath ?? Path.Combine(AppContext.BaseDirectory, "seed.json")));
-        Accounts.Map(api); TruePoints.Map(api); Tracking.Map(api);
+        Accounts.Map(api); TruePoints.Map(api); Tracking.Map(api); Journeys.Map(api); Act.Map(api);
         app.StartAsync().GetAwaiter().GetResult();
         return app;
     }
@@ -75,7 +75,11 @@ public class Api
         return Write(Run(new Ctx { Body = body, Http = http, St = St }, h));
     });
 
-    public object Run(Ctx c, Func<Ctx, object> h) { lock (St) return h(c); }
+    public object Run(Ctx c, Func<Ctx, object> h)
+    {
+        try { lock (St) return h(c); }
+        catch (Exception e) { return Fail("Lỗi máy chủ: " + e.Message, code: 500); }
+    }
     public static IResult Write(object r) => Results.Text(JsonSerializer.Serialize(r, Json), "application/json; charset=utf-8");
 
     /// <summary>The MBase envelope, success; dataName is the model's own spelling ("data" or "Data").</summary>
