@@ -77,7 +77,7 @@ public static class Accounts
         {
             var u = c.U("GuidUser");
             return u == null ? Api.Fail("Tài khoản không tồn tại", "data", new List<object>())
-                : Api.Ok("data", c.St.Users.Where(x => !x.Deleted && x.ForManager == u.Id).Select(Info).ToList());
+                : Api.Ok("data", c.St.Users.Where(x => !x.Deleted && x.ForManager == u.Scope && x.Id != u.Id).Select(Info).ToList());
         });
 
         api.Post("/api/User/DeleteUserThuCap", c =>

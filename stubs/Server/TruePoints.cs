@@ -71,7 +71,8 @@ public static class TruePoints
             if (u == null) return Api.Fail("Tài khoản không tồn tại");
             var p = c.St.PointByRfid(c.S("Rfid"));
             if (p == null) return Api.Fail("Tem không phải TruePoint");
-            if (p.Owner == null || !(p.Owner == u.Id || p.Owner == u.Scope)) return Api.Fail("TruePoint không thuộc quyền quản lý của bạn");
+            if (p.Owner == null) return Api.Fail("TruePoint chưa được cấp cho đơn vị nào");
+            if (!Owns(u, p)) return Api.Fail("TruePoint không thuộc quyền quản lý của bạn");
             if (p.DateActived != null) return Api.Fail("TruePoint đã được kích hoạt");
             if (string.IsNullOrWhiteSpace(c.S("TenDinhDanh"))) return Api.Fail("Vui lòng nhập tên định danh");
             p.Name = c.S("TenDinhDanh").Trim(); p.DinhDanh = c.I("DinhDanh"); p.Lat = c.D("Lat") ?? 0; p.Lng = c.D("Lng") ?? 0;
