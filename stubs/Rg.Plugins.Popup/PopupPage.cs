@@ -1,0 +1,83 @@
+// Stand-in for Rg.Plugins.Popup: PopupPage, a ContentPage shown over the current page through
+// PopupNavigation.Instance. Its lifecycle hooks run from PopupNavigation's push and removal.
+// Phone hook: SendBackgroundClick() is a tap on the dimmed background around the popup.
+using System.Threading.Tasks;
+using Rg.Plugins.Popup.Animations;
+using Rg.Plugins.Popup.Services;
+using Xamarin.Forms;
+
+namespace Rg.Plugins.Popup.Pages
+{
+    public class PopupPage : ContentPage
+    {
+        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty =
+            BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
+        public static readonly BindableProperty BackgroundInputTransparentProperty =
+            BindableProperty.Create(nameof(BackgroundInputTransparent), typeof(bool), typeof(PopupPage), false);
+        public static readonly BindableProperty AnimationProperty =
+            BindableProperty.Create(nameof(Animation), typeof(PopupAnimation), typeof(PopupPage));
+
+        public bool CloseWhenBackgroundIsClicked
+        {
+            get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
+            set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
+        }
+
+        /// <summary>Carried: whether taps on the background pass to the page below.</summary>
+        public bool BackgroundInputTransparent
+        {
+            get => (bool)GetValue(BackgroundInputTransparentProperty);
+            set => SetValue(BackgroundInputTransparentProperty, value);
+        }
+
+        /// <summary>Carried: how the popup comes in and goes out (nothing is drawn here).</summary>
+        public PopupAnimation Animation
+        {
+            get => (PopupAnimation)GetValue(AnimationProperty);
+            set => SetValue(AnimationProperty, value);
+        }
+
+        /// <summary>A tap on the background: closes the popup when OnBackgroundClicked says so.</summary>
+        public void SendBackgroundClick()
+        {
+            if (OnBackgroundClicked())
+                PopupNavigation.Instance.RemovePageAsync(this);
+        }
+
+        protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
+
+        /// <summary>The back button closes the popup.</summary>
+        protected override bool OnBackButtonPressed()
+        {
+            PopupNavigation.Instance.RemovePageAsync(this);
+            return true;
+        }
+
+        protected virtual void OnAppearingAnimationBegin() { }
+        protected virtual void OnAppearingAnimationEnd() { }
+        protected virtual void OnDisappearingAnimationBegin() { }
+        protected virtual void OnDisappearingAnimationEnd() { }
+        protected virtual Task OnAppearingAnimationBeginAsync() => Task.CompletedTask;
+        protected virtual Task OnAppearingAnimationEndAsync() => Task.CompletedTask;
+        protected virtual Task OnDisappearingAnimationBeginAsync() => Task.CompletedTask;
+        protected virtual Task OnDisappearingAnimationEndAsync() => Task.CompletedTask;
+
+        internal async Task AppearAsync()
+        {
+            OnAppearingAnimationBegin();
+            await OnAppearingAnimationBeginAsync();
+            SendAppearing();
+            OnAppearingAnimationEnd();
+            await OnAppearingAnimationEndAsync();
+        }
+
+        internal async Task DisappearAsync()
+        {
+            OnDisappearingAnimationBegin();
+            await OnDisappearingAnimationBeginAsync();
+            SendDisappearing();
+            OnDisappearingAnimationEnd();
+            await OnDisappearingAnimationEndAsync();
+        }
+    }
+}
