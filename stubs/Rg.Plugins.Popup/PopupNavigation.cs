@@ -1,7 +1,9 @@
 // Stand-in for Rg.Plugins.Popup: PopupNavigation.Instance keeps the stack of open popups.
-// Each call may come from any thread: the change is made on the main thread (in call order), and
-// the returned Task completes once the stack has changed and the page's lifecycle has run.
+// Each call may come from any thread: the change is made on the main thread (at once when called
+// there, else queued in call order), and the returned Task completes once the stack has changed
+// and the page's lifecycle has run.
 // A pushed page gets Application.Current as its Parent, so app resources reach it.
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
@@ -31,7 +33,7 @@ namespace Rg.Plugins.Popup.Services
         /// <summary>A snapshot, top last.</summary>
         public IReadOnlyList<PopupPage> PopupStack { get { lock (stack) return stack.ToArray(); } }
 
-        public Task PushAsync(PopupPage page, bool animate = true) => Device.InvokeOnMainThreadAsync(() =>
+        public Task PushAsync(PopupPage page, bool animate = true) => OnMainThread(() =>
         {
             lock (stack)
             {
@@ -43,7 +45,7 @@ namespace Rg.Plugins.Popup.Services
             return page.AppearAsync();
         });
 
-        public Task PopAsync(bool animate = true) => Device.InvokeOnMainThreadAsync(() =>
+        public Task PopAsync(bool animate = true) => OnMainThread(() =>
         {
             PopupPage page;
             lock (stack)
@@ -51,7 +53,7 @@ namespace Rg.Plugins.Popup.Services
             return page == null ? Task.CompletedTask : Remove(page);
         });
 
-        public Task PopAllAsync(bool animate = true) => Device.InvokeOnMainThreadAsync(async () =>
+        public Task PopAllAsync(bool animate = true) => OnMainThread(async () =>
         {
             PopupPage[] pages;
             lock (stack)
@@ -60,7 +62,7 @@ namespace Rg.Plugins.Popup.Services
                 await Remove(page);
         });
 
-        public Task RemovePageAsync(PopupPage page, bool animate = true) => Device.InvokeOnMainThreadAsync(() => Remove(page));
+        public Task RemovePageAsync(PopupPage page, bool animate = true) => OnMainThread(() => Remove(page));
 
         Task Remove(PopupPage page)
         {
@@ -68,6 +70,19 @@ namespace Rg.Plugins.Popup.Services
                 if (!stack.Remove(page))
                     return Task.CompletedTask;
             return Disappear(page);
+        }
+
+        static Task OnMainThread(Func<Task> work)
+        {
+            if (!Device.IsInvokeRequired)
+                return work();
+            var done = new TaskCompletionSource<bool>();
+            Device.BeginInvokeOnMainThread(async () =>
+            {
+                try { await work(); done.SetResult(true); }
+                catch (Exception e) { done.SetException(e); }
+            });
+            return done.Task;
         }
 
         async Task Disappear(PopupPage page)
