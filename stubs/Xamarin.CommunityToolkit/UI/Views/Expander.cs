@@ -12,7 +12,8 @@ namespace Xamarin.CommunityToolkit.UI.Views
         public static readonly BindableProperty ContentProperty =
             BindableProperty.Create(nameof(Content), typeof(View), typeof(Expander), propertyChanged: OnPartChanged);
         public static readonly BindableProperty IsExpandedProperty =
-            BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay, propertyChanged: OnPartChanged);
+            BindableProperty.Create(nameof(IsExpanded), typeof(bool), typeof(Expander), false, BindingMode.TwoWay,
+                propertyChanged: (b, o, n) => { if (((Expander)b).Content is View content) content.IsVisible = (bool)n; });
 
         readonly TapGestureRecognizer headerTap = new TapGestureRecognizer();
 
