@@ -53,13 +53,15 @@ namespace Rg.Plugins.Popup.Services
             return page == null ? Task.CompletedTask : Remove(page);
         });
 
-        public Task PopAllAsync(bool animate = true) => OnMainThread(async () =>
+        public Task PopAllAsync(bool animate = true) => OnMainThread(() =>
         {
             PopupPage[] pages;
             lock (stack)
+            {
                 pages = stack.ToArray();
-            foreach (var page in pages.Reverse())
-                await Remove(page);
+                stack.Clear();
+            }
+            return Task.WhenAll(pages.Reverse().Select(Disappear));
         });
 
         public Task RemovePageAsync(PopupPage page, bool animate = true) => OnMainThread(() => Remove(page));
