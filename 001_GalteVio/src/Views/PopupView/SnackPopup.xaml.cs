@@ -12,7 +12,6 @@ using System;
 
 namespace GalteVio.Views.PopupView
 {
-    [XamlFilePath("Views/PopupView/SnackPopup.xaml")]
     public partial class SnackPopup : PopupPage
     {
         public event EventHandler<string> ResultEvent;
