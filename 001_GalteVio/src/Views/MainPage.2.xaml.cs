@@ -1,9 +1,6 @@
 using GalteVio.Common.Utils;
 using GalteVio.Enums;
-using GalteVio.Helper;
-using GalteVio.Service.PageService;
 using GalteVio.Views.ACTCard.ACTCardProviding;
-using GalteVio.Views.ACTCard.ACTCardRecalling;
 using GalteVio.Views.Demo;
 using GalteVio.Views.ListRFID;
 using GalteVio.Views.ProductTracking;
@@ -14,7 +11,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using GalteVio.Service.Implement;
 using GalteVio.Views.Journey;
-using GalteVio.Enums.EnumList;
+using static GalteVio.Enums.EnumList;
 using GalteVio.Views.ProductTracking.ComboPacking;
 using Xamarin.Forms;
 
@@ -46,7 +43,7 @@ public partial class MainPage : ContentPage
                     MessagingCenter.Instance.Send(tagInfo.Identifier, KeyValue.TraKetQua.GetDescription());
                     return;
                 }
-                if (Application.Current.MainPage.Navigation.ModalStack?.LastOrDefault()?.GetType() == typeof(ScanProductJourneyPage))
+                if (Application.Current.MainPage.Navigation.ModalStack?.LastOrDefault()?.GetType() == typeof(Demo.ScanProductJourneyPage))
                 {
                     MessagingCenter.Instance.Send(tagInfo.Identifier, "NFCMessageReceivedDemo");
                     return;

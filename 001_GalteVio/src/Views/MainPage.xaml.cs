@@ -2,7 +2,6 @@ using FFImageLoading.Forms;
 using GalteVio.Views.AboutUs;
 using GalteVio.Views.Account;
 using GalteVio.Views.RFIDResult;
-using GalteVio.Views.Settings;
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;

@@ -7,7 +7,6 @@ using Expander = Xamarin.CommunityToolkit.UI.Views.Expander;
 
 namespace GalteVio.Views.Demo
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScanProductJourneyPage : ContentPage
     {
         private static readonly Color SeparatorColor = Color.FromRgb(228, 228, 228);

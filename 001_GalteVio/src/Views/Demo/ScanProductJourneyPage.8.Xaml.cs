@@ -1,27 +1,18 @@
-using ChinhDo.Transactions.FileManager;
 
 using GalteVio.Common;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Xamarin.Essentials;
-using Acr.UserDialogs;
 using GalteVio.Resources.Font;
 using GalteVio.ViewModels;
-using AsyncAwaitBestPractices.MVVM;
-using GalteVio.ViewModels.NavigationBar.Main;
-using GalteVio.ViewModels.Product;
 
 using GalteVio.Common.Helpers;
 using GalteVio.Common.Markups;
 using Rg.Plugins.Popup.Services;
 using Rg.Plugins.Popup.Extensions;
-using GalteVio.Views.DetailAssets.PopUp;
 using FFImageLoading.Forms;
-using Plugin.Media.Abstractions;
-using Plugin.Media;
 using GalteVio.Resources;
-using GalteVio.Common.Config;
 
 namespace GalteVio.Views.Demo
 {

@@ -3,7 +3,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalteVio.Views.Demo
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScanProductJourneyPage : ContentPage
     {
         /// <summary>

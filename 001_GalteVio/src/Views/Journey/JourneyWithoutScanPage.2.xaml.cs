@@ -9,14 +9,8 @@ using Expander = Xamarin.CommunityToolkit.UI.Views.Expander;
 
 namespace GalteVio.Views.Journey
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class JourneyWithoutScanPage : ContentPage
     {
-        public JourneyWithoutScanPage()
-        {
-            InitializeComponent();
-        }
-
         /// <summary>
         /// Builds one journey card. Every string path below resolves against the record that
         /// becomes the card's BindingContext, apart from the two commands that read from PageView.
@@ -328,19 +322,6 @@ namespace GalteVio.Views.Journey
             // The "{0}" format makes the result the glyph alone, with no surrounding text. The
             // label using it needs the SolidStyle font for the glyph to render.
             return ((IMarkupExtension<string>)new PlatformAwesomeFontIconMarkup { Icon = icon, Text = "{0}" }).ProvideValue(null);
-        }
-
-        /// <summary>
-        /// The page's own dictionary is checked first, so a page-level key overrides the
-        /// application-wide one. If neither has the key, the application indexer throws instead of
-        /// returning null.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            // Resources is checked for null before TryGetValue is called on it.
-            if (Resources != null && Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

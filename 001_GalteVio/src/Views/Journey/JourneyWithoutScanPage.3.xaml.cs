@@ -7,14 +7,8 @@ using Xamarin.Forms.Xaml;
 
 namespace GalteVio.Views.Journey
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class JourneyWithoutScanPage : ContentPage
 	{
-		public JourneyWithoutScanPage()
-		{
-			InitializeComponent();
-		}
-
 		/// <summary>
 		/// Builds one material row: the name at the start and a chevron pushed to the end. Both
 		/// labels are input-transparent so a tap anywhere lands on the row's TouchEffect.
@@ -62,17 +56,6 @@ namespace GalteVio.Views.Journey
 
 				return layout;
 			});
-		}
-
-		/// <summary>
-		/// Page resources win, then application resources. The application lookup uses the indexer,
-		/// which throws if the key is missing there too.
-		/// </summary>
-		private object FindResource(string key)
-		{
-			if (Resources != null && Resources.TryGetValue(key, out var value))
-				return value;
-			return Application.Current.Resources[key];
 		}
 	}
 }

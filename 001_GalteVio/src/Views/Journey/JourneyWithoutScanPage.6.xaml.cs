@@ -1,4 +1,3 @@
-using GalteVio.Resources.Enum;
 using GalteVio.ViewModels.Journey;
 using Rg.Plugins.Popup.Services;
 using System;
@@ -13,18 +12,6 @@ namespace GalteVio.Views.Journey
         /// Shared border colour for the image and web view frames.
         /// </summary>
         private static readonly Color TemplateBorderColor = Color.FromRgb(234, 234, 234);
-
-        public JourneyWithoutScanPage()
-        {
-            InitializeComponent();
-        }
-        /// <summary>
-        /// Shared by every value label built in CreateTitleValueTemplate.
-        /// </summary>
-        private void TapGestureRecognizer_Tapped_1(object sender, EventArgs e)
-        {
-            var viewModel = (JourneyWithoutScanPageViewModel)BindingContext;
-        }
 
         private DataTemplate CreateImageTemplate()
         {

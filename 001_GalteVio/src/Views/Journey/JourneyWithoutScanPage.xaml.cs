@@ -1,4 +1,3 @@
-using Microsoft.AppCenter.Analytics;
 using GalteVio.ViewModels.Journey;
 using Rg.Plugins.Popup.Services;
 using System;

@@ -3,8 +3,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 using Xamarin.Essentials;
-using Microsoft.AppCenter.Crashes;
-using GalteVio.Models.Journey;
 
 namespace GalteVio.Views.Journey
 {

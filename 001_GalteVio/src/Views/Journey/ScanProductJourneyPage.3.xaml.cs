@@ -1,6 +1,5 @@
 using BeldaNex;
 using GalteVio.Common.Markups;
-using GalteVio.Common.Signature;
 using GalteVio.Resources.Font;
 using GalteVio.ViewModels.Journey;
 using Xamarin.CommunityToolkit.Effects;
@@ -9,7 +8,6 @@ using Xamarin.Forms.Xaml;
 
 namespace GalteVio.Views.Journey
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ScanProductJourneyPage : ContentPage
     {
         private DataTemplate CreateMaterialItemTemplate()

@@ -2,7 +2,6 @@ using Newtonsoft.Json.Linq;
 using GalteVio.Common;
 using GalteVio.Resources;
 using GalteVio.Resources.Font;
-using GalteVio.Resources.I8n;
 using Plugin.NFC;
 using Xamarin.Essentials;
 using Xamarin.Forms;

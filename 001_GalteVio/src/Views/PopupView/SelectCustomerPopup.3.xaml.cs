@@ -1,4 +1,3 @@
-using GalteVio.Views.ItemView;
 using Rg.Plugins.Popup.Pages;
 using Xamarin.CommunityToolkit.Effects;
 using Xamarin.CommunityToolkit.UI.Views;

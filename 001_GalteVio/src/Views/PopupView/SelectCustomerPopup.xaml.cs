@@ -1,4 +1,3 @@
-using GalteVio.Extensions;
 using GalteVio.Models;
 using GalteVio.ViewModels;
 using Rg.Plugins.Popup.Pages;

@@ -1,15 +1,10 @@
 using BeldaNex;
 using GalteVio.Common.Markups;
 using GalteVio.Enums;
-using GalteVio.Interfaces;
 using GalteVio.Models;
 using GalteVio.Resources.Font;
-using GalteVio.Resources.Languages;
-using GalteVio.Utils;
 using GalteVio.ViewModels;
 using GalteVio.ViewModels.NavigationBar;
-using GalteVio.ViewModels.PopupViewModel;
-using GalteVio.Views.Setting;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Pages;
 using System;

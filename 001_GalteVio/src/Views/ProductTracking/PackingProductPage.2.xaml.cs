@@ -1,26 +1,17 @@
-using Kit.Models;
 using Newtonsoft.Json;
-using OB.Framework.Helper;
-using OB.Models.Models;
-using OB.Services;
-using GalteVio.Class;
 using GalteVio.Models;
 using GalteVio.Resources.Font;
-using GalteVio.Services;
 using GalteVio.ViewModels.NavigationBar;
 using Plugin.NFC;
-using ShopBK.ViewModels.ScanningProductCase;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
-using static GalteVio.Models.ModelProduct;
 using Result = ZXing.Result;
 
 
 namespace GalteVio.Views.ProductTracking
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class PackingProductPage : ContentPage
     {
         /// <summary>

@@ -1,6 +1,4 @@
 using GalteVio.Resources.Font;
-using GalteVio.ViewModels.MainView;
-using GalteVio.Views.Base;
 using Xamarin.CommunityToolkit.Behaviors;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

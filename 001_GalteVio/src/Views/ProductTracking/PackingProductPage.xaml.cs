@@ -1,11 +1,9 @@
-using SOLREREX.Reader;
 using System;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using GalteVio.ViewModels.ProductDataTracking;
-using GalteVio.Enums.EnumList;
-using GalteVio.DTO.DataTracking;
+using static GalteVio.Enums.EnumList;
 
 namespace GalteVio.Views.ProductTracking
 {    

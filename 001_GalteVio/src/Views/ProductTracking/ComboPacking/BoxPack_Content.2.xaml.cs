@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using GalteVio.ViewModels.NavigationBar;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;
-using GalteVio.ViewModels.ComboPacking;
 using BeldaNex;
 using GalteVio.Common.Markups;
 using GalteVio.Resources.Font;
@@ -13,7 +12,6 @@ using Xamarin.CommunityToolkit.Extensions;
 
 namespace GalteVio.Views.ProductTracking.ComboPacking
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class BoxPack_Content : ContentPage
 	{
 		/// <summary>
