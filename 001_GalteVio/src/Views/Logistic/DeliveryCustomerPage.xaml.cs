@@ -129,13 +129,13 @@ namespace GalteVio.Views.Logistic
             content.Children.Add(gridNavBar);
 
             Grid bodyGrid = new Grid();
-            bodyGrid.SetValue(Layout.PaddingProperty, new Thickness(10));
+            bodyGrid.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10));
             bodyGrid.RowDefinitions = (RowDefinitionCollection)new RowDefinitionCollectionTypeConverter().ConvertFromInvariantString("Auto,*,Auto");
             bodyGrid.SetValue(Grid.RowSpacingProperty, 0d);
             bodyGrid.SetValue(Grid.RowProperty, 1);
 
             Grid tile1 = new Grid();
-            tile1.SetValue(Layout.PaddingProperty, new Thickness(10, 15, 10, 20));
+            tile1.SetValue(Xamarin.Forms.Layout.PaddingProperty, new Thickness(10, 15, 10, 20));
 
             Frame frameBoder1 = new Frame();
             frameBoder1.SetValue(Grid.RowProperty, 0);

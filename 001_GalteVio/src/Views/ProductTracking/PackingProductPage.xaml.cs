@@ -15,6 +15,7 @@ namespace GalteVio.Views.ProductTracking
         public PackingProductPage(ChucNangXacNhanEnums PackingType)
         {
             InitializeComponent();            
+            ListTagView.ItemTemplate = new DataTemplate(CreatePackingItemView);
             PageViewModel = new VMProductPacking(PackingType);
             BindingContext = PageViewModel;
         }

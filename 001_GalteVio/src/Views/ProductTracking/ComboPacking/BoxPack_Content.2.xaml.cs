@@ -17,7 +17,7 @@ namespace GalteVio.Views.ProductTracking.ComboPacking
 		/// <summary>
 		/// This is the page itself, kept as a named reference like a XAML x:Name.
 		/// </summary>
-		private BoxPack_Content PageView;
+		private ContentPage PageView;
 		private Grid gridNavBar;
 		private RowDefinition statusBarRow;
 		private RowDefinition navBarRow;
@@ -275,6 +275,7 @@ namespace GalteVio.Views.ProductTracking.ComboPacking
 				ItemsLayout = new LinearItemsLayout (ItemsLayoutOrientation.Vertical)
 			};
 			tagList.SetBinding (ItemsView.ItemsSourceProperty, "ListTag");
+			tagList.ItemTemplate = CreateBoxItemTemplate ();
 
 			var tagFrame = new Frame
 			{
