@@ -28,6 +28,7 @@ namespace GalteVio.Views.Journey
         public ScanProductJourneyPage()
         {
             InitializeComponent();
+            LoadJourneyTemplate();
             PageViewModel = new VMScanProductJourney();
             BindingContext = PageViewModel;
         }
