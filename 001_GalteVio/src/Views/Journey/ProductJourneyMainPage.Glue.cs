@@ -5,6 +5,7 @@ using GalteVio.Resources.Font;
 using GalteVio.ViewModels.NavigationBar;
 using Xamarin.CommunityToolkit.Extensions;
 using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
 using ZXing.Net.Mobile.Forms;
 
 namespace GalteVio.Views.Journey
