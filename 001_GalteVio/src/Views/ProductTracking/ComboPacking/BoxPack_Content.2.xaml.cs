@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using GalteVio.ViewModels.NavigationBar;
 using Xamarin.Essentials;
 using ZXing.Net.Mobile.Forms;
-using GalteVio.ViewModels.ComboPacking;
 using BeldaNex;
 using GalteVio.Common.Markups;
 using GalteVio.Resources.Font;
@@ -13,13 +12,12 @@ using Xamarin.CommunityToolkit.Extensions;
 
 namespace GalteVio.Views.ProductTracking.ComboPacking
 {
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class BoxPack_Content : ContentPage
 	{
 		/// <summary>
 		/// This is the page itself, kept as a named reference like a XAML x:Name.
 		/// </summary>
-		private BoxPack_Content PageView;
+		private ContentPage PageView;
 		private Grid gridNavBar;
 		private RowDefinition statusBarRow;
 		private RowDefinition navBarRow;
@@ -277,6 +275,7 @@ namespace GalteVio.Views.ProductTracking.ComboPacking
 				ItemsLayout = new LinearItemsLayout (ItemsLayoutOrientation.Vertical)
 			};
 			tagList.SetBinding (ItemsView.ItemsSourceProperty, "ListTag");
+			tagList.ItemTemplate = CreateBoxItemTemplate ();
 
 			var tagFrame = new Frame
 			{
