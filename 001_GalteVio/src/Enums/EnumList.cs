@@ -350,7 +350,19 @@ namespace GalteVio.Enums
             SlideFromLeft,
             SlideFromRight,
             SlideFromTop,
-            SlideFromBottom
+            SlideFromBottom,
+            Slide,
+            RightToLeft,
+            BottomToTop,
+            Horizontal,
+            Vertical,
+            FlipHorizontal,
+            FlipVertical,
+            CrossFade,
+            Push,
+            SlideUp,
+            SlideDown,
+            SlideRight
         }
 
         public enum TypeThongTinNhaUngDungBoSungEnums
