@@ -4,6 +4,7 @@ using Android.Graphics.Drawables;
 using Android.Widget;
 using BeldaNex;
 using GalteVio.Common.Utils;
+using GalteVio.Droid;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
@@ -17,7 +18,7 @@ namespace SyteRen.CustomControls
   /// </summary>
   public class SearchBarNoUnlineRenderer : SearchBarRenderer
   {
-    public SearchBarNoUnlineRenderer() : base(TrueData.Droid.MainApplication.ActivityContext)
+    public SearchBarNoUnlineRenderer() : base(GalteVio.Droid.MainApplication.ActivityContext)
     {
 
     }

@@ -1,6 +1,5 @@
 using System.ComponentModel;
 using Android.Content;
-using Com.Airbnb.Lottie;
 using Java.Util;
 using GalteVio.Enums;
 using GalteVio.Service.Implement;
@@ -10,14 +9,13 @@ using GalteVio.Droid.Service.TransitionNavigation;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 
-using AndroidX.CoordinatorLayout.Widget;
 using AndroidX.AppCompat.App;
 
 using Android.Util;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android.AppCompat;
-using GalteVio.Enums.EnumList;
+using static GalteVio.Enums.EnumList;
 
 [assembly: ExportRenderer(typeof(TransitionNavigationPage), typeof(TransitionNavigationPageRenderer))]
 namespace GalteVio.Droid.Service.TransitionNavigation

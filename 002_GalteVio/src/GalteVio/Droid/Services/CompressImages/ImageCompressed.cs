@@ -8,7 +8,6 @@ using Java.IO;
 using Android.App;
 using Android.OS;
 using GalteVio.Droid.Services.CompressImages;
-using AndroidX.Core.Content;
 using File = Java.IO.File;
 using Environment = Android.OS.Environment;
 
