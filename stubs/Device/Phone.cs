@@ -31,6 +31,7 @@ namespace GalteVio.Device
     public class Phone
     {
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
+        static int hooked;
         int toastMark, uriMark, crashMark;
         object transitionMark;
 
@@ -52,9 +53,21 @@ namespace GalteVio.Device
             DeviceState.ScreenWidth = PhoneState.WidthPixels;
             DeviceState.ScreenHeight = PhoneState.HeightPixels;
             DeviceState.ScreenDensity = PhoneState.Density;
-            DeviceState.Opened += uri => { lock (PhoneState.OpenedUris) PhoneState.OpenedUris.Add(uri); };
-            ToastExtensions.ToastShown += text => { lock (PhoneState.Toasts) PhoneState.Toasts.Add(text); };
-            HttpWatch.Start();
+            if (Interlocked.Exchange(ref hooked, 1) == 0)
+            {
+                DeviceState.Opened += uri => { lock (PhoneState.OpenedUris) PhoneState.OpenedUris.Add(uri); };
+                ToastExtensions.ToastShown += text => { lock (PhoneState.Toasts) PhoneState.Toasts.Add(text); };
+                DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+            }
+            if (PhoneState.Activities.Count > 0)
+            {
+                // A second start in the same process restarts the app: its screens close first.
+                PopupNavigation.Instance.PopAllAsync();
+                MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
+                WaitIdle();
+            }
+            lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
+            toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
             PhoneState.Launch(launcher);
@@ -451,9 +464,8 @@ namespace GalteVio.Device
         /// <summary>Counts the web requests in flight, through the HttpClient diagnostics.</summary>
         sealed class HttpWatch : IObserver<DiagnosticListener>, IObserver<KeyValuePair<string, object>>
         {
-            static int open, started;
+            static int open;
             public static int Open => Volatile.Read(ref open);
-            public static void Start() { if (Interlocked.Exchange(ref started, 1) == 0) DiagnosticListener.AllListeners.Subscribe(new HttpWatch()); }
             public void OnNext(DiagnosticListener listener) { if (listener.Name == "HttpHandlerDiagnosticListener") listener.Subscribe(this); }
             public void OnNext(KeyValuePair<string, object> e)
             {
