@@ -74,6 +74,7 @@ namespace Xamarin.Forms.Platform.Android
         public static readonly BindableProperty RendererProperty = BindableProperty.CreateAttached("Renderer", typeof(IVisualElementRenderer), typeof(Platform), null);
         readonly Context context;
         readonly List<Page> modals = new List<Page>();
+        bool attachQueued;
 
         internal Platform(Context context) { this.context = context; Current = this; }
 
@@ -88,7 +89,12 @@ namespace Xamarin.Forms.Platform.Android
         {
             if (Page == page) return;
             Page?.SendDisappearing();
-            if (Page == null) Application.Current.DescendantAdded += (s, e) => MainThread.Post(() => Attach(Application.Current));
+            if (Page == null) Application.Current.DescendantAdded += (s, e) =>
+            {
+                if (attachQueued) return;
+                attachQueued = true;
+                MainThread.Post(() => { attachQueued = false; Attach(Application.Current); });
+            };
             Page = page;
             page.NavigationProxy.Inner = this;
             Attach(page);
