@@ -129,7 +129,7 @@ namespace GalteVio.Device
             lock (PhoneState.Toasts) toastMark = PhoneState.Toasts.Count;
             lock (PhoneState.OpenedUris) uriMark = PhoneState.OpenedUris.Count;
             lock (PhoneState.Crashes) crashMark = PhoneState.Crashes.Count;
-            transitionMark = MainThread.Invoke(() => Transition(Root())?.LastTransaction);
+            transitionMark = MainThread.Invoke(() => Transition()?.LastTransaction);
             string error;
             switch (verb)
             {
@@ -187,8 +187,8 @@ namespace GalteVio.Device
                 }
             lock (PhoneState.Toasts) lines.AddRange(PhoneState.Toasts.Skip(toastMark).Select(t => "toast: " + t));
             lock (PhoneState.OpenedUris) lines.AddRange(PhoneState.OpenedUris.Skip(uriMark).Select(u => "opened: " + u));
-            var nav = root == null ? null : Transition(root);
-            if (nav?.LastTransaction != null && nav.LastTransaction != transitionMark)
+            var nav = root == null ? null : Transition();
+            if (nav?.LastTransaction != null && nav.LastTransaction != transitionMark && nav.LastTransaction.Animations.Any(id => id != 0))
                 lines.Add($"transition: {(nav.LastWasPush ? "push" : "pop")} " + string.Join(" ", nav.LastTransaction.Animations.Select(id => Android.Content.Res.Resources.NameOf(id)?.Substring(5) ?? "-")));
             lock (PhoneState.Crashes) lines.AddRange(PhoneState.Crashes.Skip(crashMark).Select(e => $"crash: {e.GetType().Name}: {e.Message}"));
             return string.Join("\n", lines);
@@ -196,9 +196,10 @@ namespace GalteVio.Device
 
         static string Buttons(params string[] buttons) => string.Concat(buttons.Where(b => b != null).Select(b => $" [{b}]"));
 
-        static NavigationPageRenderer Transition(Page root)
+        /// <summary>The renderer of the navigation page shown under any popups.</summary>
+        static NavigationPageRenderer Transition()
         {
-            for (var p = root; p != null; p = (p as IPageContainer<Page>)?.CurrentPage)
+            for (var p = Platform.Current?.TopPage; p != null; p = (p as IPageContainer<Page>)?.CurrentPage)
                 if (p is NavigationPage n) return Platform.GetRenderer(n) as NavigationPageRenderer;
             return null;
         }
@@ -309,6 +310,8 @@ namespace GalteVio.Device
                 case ZXingScannerView z: kind = "qr-scanner"; line = z.IsScanning ? "scanning" : "off"; break;
                 case CameraView _: kind = "camera"; line = ""; break;
                 case XMap _: kind = "map"; line = ""; break;
+                case ListView _ when n.Name != null: kind = "list"; line = ""; break;
+                case ItemsView _ when n.Name != null: kind = "list"; line = ""; break;
                 case Image _ when n.Name != null: kind = "image"; line = ""; break;
                 case View v when n.Name != null && (v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TouchEffect.GetCommand(v) != null): kind = "tappable"; line = ""; break;
                 default: return;
