@@ -14,7 +14,6 @@ namespace Android.App
     public sealed class ActivityAttribute : Attribute
     {
         public string Icon { get; set; }
-        public string Label { get; set; }
         public string Theme { get; set; }
         public bool MainLauncher { get; set; }
         public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
@@ -23,7 +22,6 @@ namespace Android.App
 
     public class Activity : ContextWrapper
     {
-        public Intent Intent { get; internal set; }
         public bool IsFinishing { get; private set; }
 
         protected virtual void OnCreate(Bundle savedInstanceState) { }
@@ -32,7 +30,6 @@ namespace Android.App
         protected virtual void OnPause() { }
         protected virtual void OnStop() { }
         protected virtual void OnDestroy() { }
-        protected virtual void OnNewIntent(Intent intent) { }
         public virtual void OnBackPressed() => Finish();
 
         public void Finish()
@@ -51,14 +48,10 @@ namespace Android.App
         {
             var top = PhoneState.Activities.Count > 0 ? PhoneState.Activities[PhoneState.Activities.Count - 1] : null;
             var activity = (Activity)Activator.CreateInstance(intent.Component);
-            activity.Intent = intent;
             PhoneState.Activities.Add(activity);
             if (top != null && !top.IsFinishing) { top.OnPause(); top.OnStop(); }
             activity.OnCreate(null); activity.OnStart(); activity.OnResume();
         });
-
-        /// <summary>Hands a new intent to the running activity (e.g. an NFC discovery).</summary>
-        public void DeliverNewIntent(Intent intent) => MainThread.Post(() => { OnPause(); OnNewIntent(intent); OnResume(); });
     }
 
     public class Application : ContextWrapper

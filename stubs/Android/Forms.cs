@@ -24,13 +24,11 @@ namespace Xamarin.Forms
     public static class Forms
     {
         static readonly object subscriber = new object();
-        public static bool IsInitialized { get; private set; }
-        public static Context Context { get; private set; }
+        static bool initialized;
 
         public static void Init(Context activity, Bundle bundle)
         {
-            Context = activity;
-            if (IsInitialized) return;
+            if (initialized) return;
             Device.PlatformServices = new AndroidPlatformServices();
             Device.SetIdiom(TargetIdiom.Phone);
             Device.Info = new AndroidDeviceInfo();
@@ -39,7 +37,7 @@ namespace Xamarin.Forms
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute) });
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) => { lock (PhoneState.Dialogs) PhoneState.Dialogs.Add(args); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, args) => { lock (PhoneState.Dialogs) PhoneState.Dialogs.Add(args); });
-            IsInitialized = true;
+            initialized = true;
         }
 
         sealed class AndroidDeviceInfo : DeviceInfo
