@@ -79,22 +79,32 @@ namespace Android.App
         public static void Launch(Type activity) => Activity.Launch(new Intent(Application.Context, activity));
     }
 
-    /// <summary>The phone's UI thread: one thread running a queue of callbacks.</summary>
+    /// <summary>The phone's UI thread: one thread running a queue of callbacks. Animation frames
+    /// are told apart so that a looping animation does not keep the phone from being idle.</summary>
     public static class MainThread
     {
-        static readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
+        const int LoopMs = 2000;
+        static readonly BlockingCollection<(Action action, bool tick)> queue = new BlockingCollection<(Action, bool)>();
         static readonly Stopwatch clock = Stopwatch.StartNew();
         static Thread thread;
-        static int busy;
-        static long last;
+        static int pending;
+        static long last, lastTick, tickingSince = -1;
 
         public static bool IsCurrent => Thread.CurrentThread == thread;
 
-        public static void Post(Action action)
+        public static void Post(Action action) => Enqueue(action, false);
+
+        /// <summary>An animation frame.</summary>
+        internal static void PostTick(Action action) => Enqueue(action, true);
+
+        /// <summary>Whether the animation ticker is running (set by it on the main thread).</summary>
+        internal static bool Ticking { set => tickingSince = value ? clock.ElapsedMilliseconds : -1; }
+
+        static void Enqueue(Action action, bool tick)
         {
             Start();
-            Interlocked.Exchange(ref last, clock.ElapsedMilliseconds);
-            queue.Add(action);
+            if (!tick) { Interlocked.Increment(ref pending); Interlocked.Exchange(ref last, clock.ElapsedMilliseconds); }
+            queue.Add((action, tick));
         }
 
         static void Start()
@@ -110,22 +120,29 @@ namespace Android.App
         static void Loop()
         {
             SynchronizationContext.SetSynchronizationContext(new Looper());
-            foreach (var action in queue.GetConsumingEnumerable())
+            foreach (var (action, tick) in queue.GetConsumingEnumerable())
             {
-                Interlocked.Increment(ref busy);
                 try { action(); }
                 catch (Exception e) { lock (PhoneState.Crashes) PhoneState.Crashes.Add(e); }
-                finally { Interlocked.Exchange(ref last, clock.ElapsedMilliseconds); Interlocked.Decrement(ref busy); }
+                finally
+                {
+                    if (tick) Interlocked.Exchange(ref lastTick, clock.ElapsedMilliseconds);
+                    else { Interlocked.Exchange(ref last, clock.ElapsedMilliseconds); Interlocked.Decrement(ref pending); }
+                }
             }
         }
 
-        /// <summary>Waits until nothing has run on the main thread for quietMs; false on timeout.</summary>
+        /// <summary>Waits until nothing but a looping animation (one that has run over 2 s) has
+        /// run on the main thread for quietMs; false on timeout.</summary>
         public static bool WaitIdle(int quietMs = 200, int timeoutMs = 10000)
         {
             var end = clock.ElapsedMilliseconds + timeoutMs;
             while (clock.ElapsedMilliseconds < end)
             {
-                if (queue.Count == 0 && busy == 0 && clock.ElapsedMilliseconds - Interlocked.Read(ref last) >= quietMs) return true;
+                var now = clock.ElapsedMilliseconds;
+                var since = Interlocked.Read(ref tickingSince);
+                var animating = since >= 0 ? now - since < LoopMs : now - Interlocked.Read(ref lastTick) < quietMs;
+                if (Volatile.Read(ref pending) == 0 && now - Interlocked.Read(ref last) >= quietMs && !animating) return true;
                 Thread.Sleep(10);
             }
             return false;

@@ -117,8 +117,13 @@ namespace Xamarin.Forms
         sealed class MainThreadTicker : Ticker
         {
             Timer timer;
-            protected override void EnableTimer() => timer = new Timer(_ => MainThread.Post(() => SendSignals(-1)), null, 16, 16);
-            protected override void DisableTimer() { timer?.Dispose(); timer = null; }
+            protected override void EnableTimer()
+            {
+                MainThread.Ticking = true;
+                timer = new Timer(_ => MainThread.PostTick(() => SendSignals(-1)), null, 16, 16);
+            }
+
+            protected override void DisableTimer() { MainThread.Ticking = false; timer?.Dispose(); timer = null; }
         }
 
         /// <summary>Label styles for the Device.Styles keys, sized as Android's text appearances.</summary>
