@@ -220,6 +220,11 @@ namespace GalteVio.Device
             if (NameScope.GetNameScope(e) is NameScope scope)
                 foreach (var pair in (Dictionary<string, object>)typeof(NameScope).GetField("_names", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scope))
                     names[pair.Value] = pair.Key;
+            // Pages and views built in code keep their parts in fields.
+            for (var t = e.GetType(); t != null && t.Assembly != typeof(Element).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.Contains("<") && f.GetValue(e) is Element part && !names.ContainsKey(part))
+                        names[part] = f.Name;
             var node = new Node { Element = e, Parent = parent, InItem = parent != null && (parent.InItem || parent.Item != null) };
             names.TryGetValue(e, out node.Name);
             Describe(node);
@@ -428,8 +433,7 @@ namespace GalteVio.Device
             hex = hex.Replace(":", "").Replace(" ", "");
             if (hex.Length == 0 || hex.Length % 2 != 0 || !hex.All(Uri.IsHexDigit)) return "not a hex id: " + hex;
             var id = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
-            MainThread.Post(() => Plugin.NFC.NfcDevice.ReadTag(id));
-            return null;
+            return MainThread.Invoke(() => Plugin.NFC.NfcDevice.ReadTag(id)) ? null : "nfc: the app is not reading tags now";
         }
 
         /// <summary>Shows a QR code with that text to the scanner on the screen; the scan result
