@@ -211,6 +211,14 @@ namespace GalteVio.Device
             Visit(page, null, nodes, names);
             foreach (var item in page.ToolbarItems)
                 nodes.Add(new Node { Element = item, Text = item.Text, Line = $"toolbar [{item.Text}]" });
+            // Controls that can be told apart by nothing else get a handle: @1, @2, ...
+            var handle = 0;
+            foreach (var n in nodes.Where(n => n.Name == null && string.IsNullOrEmpty(n.Text) && (n.Element is Button || n.Element is ImageButton
+                || n.Element is Image i && (i.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(i) != null))))
+            {
+                n.Name = "@" + ++handle;
+                Describe(n);
+            }
             return nodes;
         }
 
@@ -290,7 +298,7 @@ namespace GalteVio.Device
             node.Line = "  * " + text;
         }
 
-        static string Short(Node n) => n.Element is Button || n.Element is ImageButton ? $"[{n.Text}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
+        static string Short(Node n) => n.Element is Button || n.Element is ImageButton ? $"[{(string.IsNullOrEmpty(n.Text) ? n.Name : n.Text)}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
 
         static void Describe(Node n)
         {
@@ -302,7 +310,7 @@ namespace GalteVio.Device
                     if (string.IsNullOrEmpty(n.Text)) return;
                     kind = "label"; line = n.Text; break;
                 case Button b: n.Text = b.Text; kind = "button"; line = $"[{b.Text}]" + (b.IsEnabled ? "" : " disabled"); break;
-                case ImageButton _: kind = "imagebutton"; line = "[]"; n.Text = n.Name; break;
+                case ImageButton _: kind = "imagebutton"; line = "[]"; break;
                 case Entry en: n.Text = en.Text; kind = "entry"; line = $"\"{(en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text)}\"" + (string.IsNullOrEmpty(en.Placeholder) ? "" : $" ({en.Placeholder})"); break;
                 case Editor ed: n.Text = ed.Text; kind = "editor"; line = $"\"{ed.Text}\"" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : $" ({ed.Placeholder})"); break;
                 case SearchBar sb: n.Text = sb.Text; kind = "search"; line = $"\"{sb.Text}\"" + (string.IsNullOrEmpty(sb.Placeholder) ? "" : $" ({sb.Placeholder})"); break;
