@@ -126,6 +126,7 @@ namespace GalteVio.Device
             var verb = line.Split(' ')[0].ToLowerInvariant();
             var arg = line.Length > verb.Length ? line.Substring(verb.Length).Trim() : "";
             if (verb == "screen") return Screen();
+            if (PhoneState.Activities.Count == 0 && verb != "gps" && verb != "photo") return "? app closed";
             lock (PhoneState.Toasts) toastMark = PhoneState.Toasts.Count;
             lock (PhoneState.OpenedUris) uriMark = PhoneState.OpenedUris.Count;
             lock (PhoneState.Crashes) crashMark = PhoneState.Crashes.Count;
