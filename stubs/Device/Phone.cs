@@ -381,7 +381,7 @@ namespace GalteVio.Device
         }
 
         /// <summary>Types text into the entry, editor or search bar named (or with that placeholder):
-        /// it gets the focus, takes the text, and loses the focus.</summary>
+        /// it gets the focus, takes the text (a search bar's search key is pressed), and loses the focus.</summary>
         string Type(string arg)
         {
             var space = arg.IndexOf(' ');
@@ -392,6 +392,7 @@ namespace GalteVio.Device
             if (input == null) return "no entry: " + target;
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             input.Text = text;
+            (input as SearchBar)?.OnSearchButtonPressed();
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             return null;
         }
