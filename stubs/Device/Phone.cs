@@ -126,6 +126,7 @@ namespace GalteVio.Device
             var verb = line.Split(' ')[0].ToLowerInvariant();
             var arg = line.Length > verb.Length ? line.Substring(verb.Length).Trim() : "";
             if (verb == "screen") return Screen();
+            if (PhoneState.Activities.Count == 0 && verb != "gps" && verb != "photo") return "? app closed";
             lock (PhoneState.Toasts) toastMark = PhoneState.Toasts.Count;
             lock (PhoneState.OpenedUris) uriMark = PhoneState.OpenedUris.Count;
             lock (PhoneState.Crashes) crashMark = PhoneState.Crashes.Count;
@@ -211,6 +212,14 @@ namespace GalteVio.Device
             Visit(page, null, nodes, names);
             foreach (var item in page.ToolbarItems)
                 nodes.Add(new Node { Element = item, Text = item.Text, Line = $"toolbar [{item.Text}]" });
+            // Controls that can be told apart by nothing else get a handle: @1, @2, ...
+            var handle = 0;
+            foreach (var n in nodes.Where(n => n.Name == null && string.IsNullOrEmpty(n.Text) && (n.Element is Button || n.Element is ImageButton
+                || n.Element is Image i && (i.GestureRecognizers.Count > 0 || TouchEffect.GetCommand(i) != null))))
+            {
+                n.Name = "@" + ++handle;
+                Describe(n);
+            }
             return nodes;
         }
 
@@ -220,6 +229,11 @@ namespace GalteVio.Device
             if (NameScope.GetNameScope(e) is NameScope scope)
                 foreach (var pair in (Dictionary<string, object>)typeof(NameScope).GetField("_names", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(scope))
                     names[pair.Value] = pair.Key;
+            // Pages and views built in code keep their parts in fields.
+            for (var t = e.GetType(); t != null && t.Assembly != typeof(Element).Assembly; t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (typeof(Element).IsAssignableFrom(f.FieldType) && !f.Name.Contains("<") && f.GetValue(e) is Element part && !names.ContainsKey(part))
+                        names[part] = f.Name;
             var node = new Node { Element = e, Parent = parent, InItem = parent != null && (parent.InItem || parent.Item != null) };
             names.TryGetValue(e, out node.Name);
             Describe(node);
@@ -285,7 +299,7 @@ namespace GalteVio.Device
             node.Line = "  * " + text;
         }
 
-        static string Short(Node n) => n.Element is Button || n.Element is ImageButton ? $"[{n.Text}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
+        static string Short(Node n) => n.Element is Button || n.Element is ImageButton ? $"[{(string.IsNullOrEmpty(n.Text) ? n.Name : n.Text)}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
 
         static void Describe(Node n)
         {
@@ -297,7 +311,7 @@ namespace GalteVio.Device
                     if (string.IsNullOrEmpty(n.Text)) return;
                     kind = "label"; line = n.Text; break;
                 case Button b: n.Text = b.Text; kind = "button"; line = $"[{b.Text}]" + (b.IsEnabled ? "" : " disabled"); break;
-                case ImageButton _: kind = "imagebutton"; line = "[]"; n.Text = n.Name; break;
+                case ImageButton _: kind = "imagebutton"; line = "[]"; break;
                 case Entry en: n.Text = en.Text; kind = "entry"; line = $"\"{(en.IsPassword ? new string('*', en.Text?.Length ?? 0) : en.Text)}\"" + (string.IsNullOrEmpty(en.Placeholder) ? "" : $" ({en.Placeholder})"); break;
                 case Editor ed: n.Text = ed.Text; kind = "editor"; line = $"\"{ed.Text}\"" + (string.IsNullOrEmpty(ed.Placeholder) ? "" : $" ({ed.Placeholder})"); break;
                 case SearchBar sb: n.Text = sb.Text; kind = "search"; line = $"\"{sb.Text}\"" + (string.IsNullOrEmpty(sb.Placeholder) ? "" : $" ({sb.Placeholder})"); break;
@@ -367,7 +381,7 @@ namespace GalteVio.Device
         }
 
         /// <summary>Types text into the entry, editor or search bar named (or with that placeholder):
-        /// it gets the focus, takes the text, and loses the focus.</summary>
+        /// it gets the focus, takes the text (a search bar's search key is pressed), and loses the focus.</summary>
         string Type(string arg)
         {
             var space = arg.IndexOf(' ');
@@ -378,6 +392,7 @@ namespace GalteVio.Device
             if (input == null) return "no entry: " + target;
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             input.Text = text;
+            (input as SearchBar)?.OnSearchButtonPressed();
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
             return null;
         }
@@ -428,8 +443,7 @@ namespace GalteVio.Device
             hex = hex.Replace(":", "").Replace(" ", "");
             if (hex.Length == 0 || hex.Length % 2 != 0 || !hex.All(Uri.IsHexDigit)) return "not a hex id: " + hex;
             var id = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(i * 2, 2), 16)).ToArray();
-            MainThread.Post(() => Plugin.NFC.NfcDevice.ReadTag(id));
-            return null;
+            return MainThread.Invoke(() => Plugin.NFC.NfcDevice.ReadTag(id)) ? null : "nfc: the app is not reading tags now";
         }
 
         /// <summary>Shows a QR code with that text to the scanner on the screen; the scan result
