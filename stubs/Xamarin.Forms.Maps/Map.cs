@@ -42,6 +42,10 @@ namespace Xamarin.Forms.Maps
         }
         public double Latitude { get; }
         public double Longitude { get; }
+        public static bool operator ==(Position a, Position b) => a.Latitude == b.Latitude && a.Longitude == b.Longitude;
+        public static bool operator !=(Position a, Position b) => !(a == b);
+        public override bool Equals(object o) => o is Position p && p == this;
+        public override int GetHashCode() => Latitude.GetHashCode() ^ Longitude.GetHashCode();
     }
 
     public sealed class Distance
