@@ -78,6 +78,12 @@ namespace GalteVio.Droid.Service.TransitionNavigation
                         transaction.SetCustomAnimations(2130771999, 2130772004, 2130771997, 2130772006);
                     break;
 
+                // The app's own Android types (home, extended functions, packing) slide the new
+                // page in from the right.
+                case TransitionType.SlideFromRight:
+                case TransitionType.RightToLeft:
+                case TransitionType.Slide:
+                case TransitionType.Horizontal:
                 case TransitionType.SlideUp:
                     if (isPush)
                         transaction.SetCustomAnimations(2130771999, 2130772004, 2130771997, 2130772006);
