@@ -32,7 +32,7 @@ namespace GalteVio.Tests
 
         void SignIn(string user) => f.Do("tap BvMore", $"type txtUsername {user}", "type txtPassword 123456", "tap btnSignIn", "tap BvMore");
 
-        T Shown<T>(string field = null) => Android.App.MainThread.Invoke(() =>
+        T Shown<T>(string field = null) => MainThread.Invoke(() =>
         {
             var page = f.Phone.TopPage;
             if (field != null) return (T)page.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(page);
@@ -79,7 +79,7 @@ namespace GalteVio.Tests
                 "type txtPhone 0912345678", "type txtEmail an@example.com", "tap btnNext", $"photo {photo}", "tap btnTakePhoto");
             Assert.StartsWith("== ACTCardProvidingStep2Page", f.Do("tap @1"));
 
-            var bytes = Android.App.MainThread.Invoke(() => ((VMACTCardProviding)f.Phone.TopPage.BindingContext).Images.Single().ArrayHinh);
+            var bytes = MainThread.Invoke(() => ((VMACTCardProviding)f.Phone.TopPage.BindingContext).Images.Single().ArrayHinh);
             var info = SixLabors.ImageSharp.Image.Identify(bytes, out var format);
             Assert.Equal("JPEG", format.Name);
             Assert.Equal((720, 1280), (info.Width, info.Height));
