@@ -17,7 +17,7 @@ namespace GalteVio.Models
                 {
                     // The stored language is matched against enum member names. If no name
                     // matches, TypeLanguage stays null rather than 0.
-                    if (Enum.GetName(typeof(EnumList.LanguageEnums), item) == Application.Current.Properties["Language"].ToString())
+                    if (Enum.GetName(typeof(EnumList.LanguageEnums), item) == Application.Current.Properties["Language"]?.ToString())
                     {
                         this.TypeLanguage = item;
                         break;

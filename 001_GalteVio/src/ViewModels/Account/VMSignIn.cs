@@ -152,9 +152,9 @@ namespace GalteVio.ViewModels.Account
 
                                 foreach (Page item in Application.Current.MainPage.Navigation.NavigationStack)
                                 {
-                                    if (item.GetType() == typeof(MainPage))
+                                    if (item.GetType() == typeof(Views.MainPage))
                                     {
-                                        ((item as MainPage).BindingContext as Home.VMHome).IsVisibleDangXuat();
+                                        ((item as Views.MainPage).BindingContext as Home.VMHome).IsVisibleDangXuat();
                                     }
                                 }
 
