@@ -342,6 +342,10 @@ namespace GalteVio.ViewModels.Account
                            Application.Current.MainPage.DisplayAlert(App.translateMarkup.GetTranslate("MessageBoxNotice"),
                      App.translateMarkup.GetTranslate("ExistedUserNameMessage"), App.translateMarkup.GetTranslate("CloseButton"));
                        }
+                       else if (res)
+                       {
+                           UserName = temp;
+                       }
 
                    }
                 );
@@ -537,7 +541,7 @@ namespace GalteVio.ViewModels.Account
             }
 
             // UserName is set only by UsernameCheckingAction, so registration is blocked until
-            // that check has been run.
+            // that check has passed.
             if (string.IsNullOrEmpty(UserName))
             {
                 _ = Application.Current.MainPage.AlertMessage(App.translateMarkup.GetTranslate("MessageBoxNotice"), App.translateMarkup.GetTranslate("EmptyUsernameMessage"), App.translateMarkup.GetTranslate("CloseButton"), () =>
