@@ -299,7 +299,7 @@ namespace GalteVio.Device
             node.Line = "  * " + text;
         }
 
-        static string Short(Node n) => n.Element is Button || n.Element is ImageButton ? $"[{(string.IsNullOrEmpty(n.Text) ? n.Name : n.Text)}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
+        static string Short(Node n) => n.Element is CheckBox cb ? (cb.IsChecked ? "[x]" : "[ ]") : n.Element is Button || n.Element is ImageButton ? $"[{(string.IsNullOrEmpty(n.Text) ? n.Name : n.Text)}]" : n.Element is InputView ? $"\"{n.Text}\"" : n.Text;
 
         static void Describe(Node n)
         {
