@@ -33,6 +33,8 @@ namespace GalteVio
             if (!Properties.ContainsKey("is_sign_in"))
                 Properties["is_sign_in"] = false;
             Setting.Instance.IsSignIn = (bool)Properties["is_sign_in"];
+            // No TruePoint is stored, so a new start has none verified yet.
+            Setting.Instance.CurrentTruePoint = null;
 
             // "Language" holds the culture code chosen on the home screen; null or absent means
             // the system language.

@@ -33,6 +33,7 @@ namespace GalteVio.Device
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static int hooked;
         int toastMark, uriMark, crashMark;
+        string runningDir;
         object transitionMark;
 
         /// <summary>dataDir is the app's data folder on this phone (Application.Properties, pictures);
@@ -61,11 +62,16 @@ namespace GalteVio.Device
             }
             if (PhoneState.Activities.Count > 0)
             {
-                // A second start in the same process restarts the app: its screens close first.
+                // A second start in the same process restarts the app: its screens close first,
+                // the closing app saving its properties into its own data folder.
+                var next = PhoneState.DataDir;
+                PhoneState.DataDir = runningDir ?? next;
                 PopupNavigation.Instance.PopAllAsync();
                 MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
                 WaitIdle();
+                PhoneState.DataDir = next;
             }
+            runningDir = PhoneState.DataDir;
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
