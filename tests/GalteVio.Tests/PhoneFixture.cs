@@ -33,7 +33,6 @@ namespace GalteVio.Tests
             Environment.SetEnvironmentVariable("GALTEVIO_API", Api);
             var data = Path.Combine(Path.GetTempPath(), "galtevio-test-" + Guid.NewGuid().ToString("N"));
             PhoneState.DataDir = data;
-            GalteVio.Common.Bussiness.Setting.Instance.CurrentTruePoint = null; // the session a new process starts with
             Phone.Start();
             return Phone.Screen();
         }
