@@ -166,20 +166,21 @@ namespace GalteVio.Views.PopupView
             IsEnableConfirm = true;
         }
         /// <summary>
-        /// The ResultEvent sender carries an int code: 0 for a saved customer, 1 for a network
-        /// point, 2 for a new-customer request. A point is wrapped as an MCustomer carrying only ID
-        /// and HoTen. With nothing selected, confirm does nothing and the popup stays open.
+        /// The ResultEvent sender is a SelectCustomerPopup.ItemSelected: Customer for a saved
+        /// customer, TruePoint for a network point, AddNew for a new-customer request. A point is
+        /// wrapped as an MCustomer carrying only ID and HoTen. With nothing selected, confirm does
+        /// nothing and the popup stays open.
         /// </summary>
         void ConfirmCustomerSelectAction()
         {
             if (CustomerSelected != null)
             {
-                ResultEvent?.Invoke(0, CustomerSelected);
+                ResultEvent?.Invoke(SelectCustomerPopup.ItemSelected.Customer, CustomerSelected);
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
             }
             else if (TruePointSelected != null)
             {
-                ResultEvent?.Invoke(1, new MCustomer() { ID = TruePointSelected.Id, HoTen = TruePointSelected.Ten });
+                ResultEvent?.Invoke(SelectCustomerPopup.ItemSelected.TruePoint, new MCustomer() { ID = TruePointSelected.Id, HoTen = TruePointSelected.Ten });
                 Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
             }
         }
@@ -188,11 +189,11 @@ namespace GalteVio.Views.PopupView
             // Here the popup is closed before the event is raised, the opposite order to the
             // confirm and walk-in paths.
             Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
-            ResultEvent?.Invoke(2, new MCustomer());
+            ResultEvent?.Invoke(SelectCustomerPopup.ItemSelected.AddNew, new MCustomer());
         }
         /// <summary>
-        /// The walk-in choice clears both selections and reports an empty MCustomer under code 0,
-        /// the same code as a saved customer.
+        /// The walk-in choice clears both selections and reports an empty MCustomer as Customer,
+        /// the same as a saved customer.
         /// </summary>
         void TapOtherCustomerAction()
         {
@@ -208,7 +209,7 @@ namespace GalteVio.Views.PopupView
             }
             IsEnableConfirm = false;
 
-            ResultEvent?.Invoke(0, new MCustomer());
+            ResultEvent?.Invoke(SelectCustomerPopup.ItemSelected.Customer, new MCustomer());
             Rg.Plugins.Popup.Services.PopupNavigation.Instance.PopAsync(true);
         }
 
