@@ -118,7 +118,7 @@ namespace GalteVio.Device
         }
 
         /// <summary>Runs one command line and returns what the phone then shows (or what went wrong).
-        /// Commands: tap NAME|TEXT, type NAME TEXT, nfc HEX, qr TEXT, gps LAT LNG, photo FILE,
+        /// Commands: tap NAME|TEXT|LINE (as shown), type NAME TEXT, nfc HEX, qr TEXT, gps LAT LNG, photo FILE,
         /// answer BUTTON, back, screen.</summary>
         public string Run(string command)
         {
@@ -337,11 +337,16 @@ namespace GalteVio.Device
         {
             var page = Shown(Root());
             var nodes = Walk(page).Where(n => filter == null || filter(n)).ToList();
-            return nodes.FirstOrDefault(n => n.Name == target)
+            var hit = nodes.FirstOrDefault(n => n.Name == target)
                 ?? nodes.FirstOrDefault(n => n.Text == target)
+                ?? nodes.FirstOrDefault(n => n.Line == target)
                 ?? nodes.FirstOrDefault(n => string.Equals(n.Text, target, StringComparison.OrdinalIgnoreCase))
                 ?? nodes.FirstOrDefault(n => n.Text != null && n.Text.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
+            // A finger lands on the innermost view showing the text (a list item's own label, not the row).
+            return hit == null ? null : nodes.LastOrDefault(n => n.Text == hit.Text && Under(n, hit)) ?? hit;
         }
+
+        static bool Under(Node n, Node top) { for (; n != null; n = n.Parent) if (n == top) return true; return false; }
 
         // ---- the user ----
 
