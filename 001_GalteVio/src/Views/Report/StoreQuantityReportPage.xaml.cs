@@ -365,7 +365,7 @@ namespace GalteVio.Views.Report
             };
             // Names are cut to one line with an ellipsis so every row keeps the fixed 35-unit
             // height.
-            nameLabel.SetBinding(Label.TextProperty, "InfoItemDataName");
+            nameLabel.SetBinding(Label.TextProperty, "Title");
 
             var quantityLabel = new Label
             {
@@ -376,7 +376,7 @@ namespace GalteVio.Views.Report
                 VerticalTextAlignment = TextAlignment.Center,
                 Padding = new Thickness(10, 0)
             };
-            quantityLabel.SetBinding(Label.TextProperty, "InfoItemDataQuantityText");
+            quantityLabel.SetBinding(Label.TextProperty, "Value");
             Grid.SetColumn(quantityLabel, 1);
 
             var rowGrid = new Grid
