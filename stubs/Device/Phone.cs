@@ -356,6 +356,9 @@ namespace GalteVio.Device
         {
             for (var n = Find(target); n != null; n = n.Parent)
             {
+                // An input-transparent view lets the tap through to what a Grid stacks beneath it.
+                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is View under)
+                { under.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(under); return null; }
                 switch (n.Element)
                 {
                     case Button b: if (!b.IsEnabled) return "disabled: " + target; b.SendClicked(); return null;
