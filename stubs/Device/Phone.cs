@@ -33,6 +33,7 @@ namespace GalteVio.Device
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static int hooked;
         int toastMark, uriMark, crashMark;
+        string startedDir;
         object transitionMark;
 
         /// <summary>dataDir is the app's data folder on this phone (Application.Properties, pictures);
@@ -45,6 +46,7 @@ namespace GalteVio.Device
         /// <summary>Launches the app (its MainLauncher activity) and waits until it is idle.</summary>
         public void Start()
         {
+            var dataDir = PhoneState.DataDir;
             Directory.CreateDirectory(PhoneState.DataDir);
             DeviceState.DeviceName = DeviceState.DeviceName ?? "Android Phone";
             DeviceState.AppVersion = DeviceState.AppVersion ?? "1.0";
@@ -61,11 +63,15 @@ namespace GalteVio.Device
             }
             if (PhoneState.Activities.Count > 0)
             {
-                // A second start in the same process restarts the app: its screens close first.
+                // A second start in the same process restarts the app: its screens close first,
+                // saving into the data folder it ran on.
+                PhoneState.DataDir = startedDir ?? dataDir;
                 PopupNavigation.Instance.PopAllAsync();
                 MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
                 WaitIdle();
+                PhoneState.DataDir = dataDir;
             }
+            startedDir = dataDir;
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
