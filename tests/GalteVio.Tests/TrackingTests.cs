@@ -129,5 +129,66 @@ namespace GalteVio.Tests
             var s = f.Do("tap Confirm");
             Assert.Contains("label Cà phê rang xay\nlabel 2", s);
         }
+
+        [Fact]
+        public void ExportList_RefusesRepeatedReadsAndMarksTheTagsTheServerRefused()
+        {
+            Start();
+            Stock("\"04A1B2C3\"", "\"04A1B2C3\"");
+            Open("Export from warehouse");
+            Assert.Contains("toast: Tag \"04A1B2C3\" has already been scanned", f.Do("nfc 04A1B2C3", "nfc 04A1B2C3"));
+            f.Do("tap switch off", "qr https://tracking.example/hanh-trinh-san-pham/QRTD-9");
+            Assert.Contains("toast: Tag \"QRTD-9\" has already been scanned", f.Do("qr https://tracking.example/hanh-trinh-san-pham/QRTD-9"));
+            Assert.Contains("toast: Tag \"QRTD-\" is not an item tag", f.Do("qr QRTD-"));
+            Assert.Contains("Please select a receiver.", f.Do("tap button [Export from warehouse]"));
+            Later();
+            f.Do("answer Close", "tap Select receiver", "tap Kho B", "tap Confirm");
+            Later();
+            Assert.Contains("[QRTD-9]", f.Do("tap button [Export from warehouse]", "tap buttonConfirm"));
+            var s = f.Do("answer Close");
+            Assert.Contains("QRTD-9 | \uF00D", s);
+            Assert.Contains("04A1B2C3 | \uF00C", s);
+        }
+
+        [Fact]
+        public void BoxPacking_ChecksNameBoxTagAndChildCountInTurn()
+        {
+            Start();
+            Stock("\"04C00001\"", null);
+            f.Do("tap Packing", "answer Close", "nfc AA0001", "tap Box packing");
+            Assert.Contains("Please select a product name.", f.Do("tap btnNext"));
+            Later();
+            f.Do("tap buttonClose", "tap Hộp quà 6 gói", "tap btnNext");
+            Later();
+            f.Do("tap btnNext", "tap buttonConfirm");
+            Later();
+            Assert.Contains("Please scan the box tag.", f.Do("tap btnNext"));
+            Later();
+            f.Do("tap buttonClose", "nfc 04D00009", "tap btnNext");
+            Assert.Contains("toast: Tag \"04D00009\" has already been scanned", f.Do("nfc 04D00009"));
+            Later();
+            Assert.Contains("The number of item tags does not match the quantity.", f.Do("nfc 04C00001", "tap button [Confirm]"));
+            Later();
+            f.Do("tap buttonClose", "nfc 04C00002", "tap button [Confirm]", "tap buttonConfirm");
+            var s = f.Do("answer Close");
+            Assert.Contains("04C00002 | \uF00D", s);
+            Assert.Contains("04C00001 | \uF00C", s);
+        }
+
+        [Fact]
+        public void EmptyChecks_NoLocationNoProductNothingLeftToActivate()
+        {
+            Start();
+            Stock("\"04E00001\"", null);
+            Assert.Contains("Please select a location.", f.Do("tap Warehouse stock report", "tap Confirm"));
+            f.Do("tap buttonClose", "back", "tap Packing", "answer Close", "nfc AA0001", "tap Unit packing", "nfc 04B00001");
+            Assert.Contains("Please select a product or ingredient.", f.Do("tap button [Confirm]"));
+            Later();
+            f.Do("answer Close", "back", "tap buttonConfirm", "tap Activate insurance", "nfc 04E00001");
+            Later();
+            f.Do("tap Activate", "answer Close");
+            Later();
+            Assert.Contains("There is nothing to activate.", f.Do("tap Activate"));
+        }
     }
 }
