@@ -223,7 +223,7 @@ namespace GalteVio.Views.PopupView
             button.SetBinding(Button.TextProperty, Translate("ConfirmButton"));
             // The binding path is resolved against the button's own BindingContext, not the page,
             // unlike the command bound just below through source: this.
-            button.SetBinding(VisualElement.IsEnabledProperty, "isEnableConfirm");
+            button.SetBinding(VisualElement.IsEnabledProperty, "IsEnableConfirm");
             button.SetBinding(Button.CommandProperty, new Binding("BindingContext.ConfirmCustomerSelectCommand", source: this));
             return button;
         }
