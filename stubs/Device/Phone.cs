@@ -33,8 +33,8 @@ namespace GalteVio.Device
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static int hooked;
         int toastMark, uriMark, crashMark;
-        object transitionMark;
         string startedDir;
+        object transitionMark;
 
         /// <summary>dataDir is the app's data folder on this phone (Application.Properties, pictures);
         /// null keeps the default, a folder in the temp directory that lasts between runs.</summary>
@@ -46,6 +46,7 @@ namespace GalteVio.Device
         /// <summary>Launches the app (its MainLauncher activity) and waits until it is idle.</summary>
         public void Start()
         {
+            var dataDir = PhoneState.DataDir;
             Directory.CreateDirectory(PhoneState.DataDir);
             DeviceState.DeviceName = DeviceState.DeviceName ?? "Android Phone";
             DeviceState.AppVersion = DeviceState.AppVersion ?? "1.0";
@@ -124,7 +125,7 @@ namespace GalteVio.Device
         }
 
         /// <summary>Runs one command line and returns what the phone then shows (or what went wrong).
-        /// Commands: tap NAME|TEXT, type NAME TEXT, nfc HEX, qr TEXT, gps LAT LNG, photo FILE,
+        /// Commands: tap NAME|TEXT|LINE (as shown), type NAME TEXT, nfc HEX, qr TEXT, gps LAT LNG, photo FILE,
         /// answer BUTTON, back, screen.</summary>
         public string Run(string command)
         {
@@ -343,11 +344,16 @@ namespace GalteVio.Device
         {
             var page = Shown(Root());
             var nodes = Walk(page).Where(n => filter == null || filter(n)).ToList();
-            return nodes.FirstOrDefault(n => n.Name == target)
+            var hit = nodes.FirstOrDefault(n => n.Name == target)
                 ?? nodes.FirstOrDefault(n => n.Text == target)
+                ?? nodes.FirstOrDefault(n => n.Line == target)
                 ?? nodes.FirstOrDefault(n => string.Equals(n.Text, target, StringComparison.OrdinalIgnoreCase))
                 ?? nodes.FirstOrDefault(n => n.Text != null && n.Text.IndexOf(target, StringComparison.OrdinalIgnoreCase) >= 0);
+            // A finger lands on the innermost view showing the text (a list item's own label, not the row).
+            return hit == null ? null : nodes.LastOrDefault(n => n.Text == hit.Text && Under(n, hit)) ?? hit;
         }
+
+        static bool Under(Node n, Node top) { for (; n != null; n = n.Parent) if (n == top) return true; return false; }
 
         // ---- the user ----
 
@@ -357,6 +363,9 @@ namespace GalteVio.Device
         {
             for (var n = Find(target); n != null; n = n.Parent)
             {
+                // An input-transparent view lets the tap through to what a Grid stacks beneath it.
+                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is View under)
+                { under.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(under); return null; }
                 switch (n.Element)
                 {
                     case Button b: if (!b.IsEnabled) return "disabled: " + target; b.SendClicked(); return null;
