@@ -269,6 +269,11 @@ namespace GalteVio.Device
                         Item(null, item, items, node, nodes, names, view, view == null ? item?.ToString() : null);
                     }
                     break;
+                case SwipeView swipe:
+                    // The swipe items are shown after the content, as if swiped open.
+                    foreach (var child in ((IElementController)e).LogicalChildren.Concat(new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.SelectMany(i => i).OfType<Element>()).ToList())
+                        Visit(child, node, nodes, names);
+                    break;
                 case XMap map when Platform.GetRenderer(map) is Xamarin.Forms.Maps.Android.MapRenderer renderer:
                     foreach (var marker in renderer.NativeMap.Markers)
                     {
@@ -359,6 +364,7 @@ namespace GalteVio.Device
                     case Switch sw: sw.IsToggled = !sw.IsToggled; return null;
                     case RadioButton rb: rb.IsChecked = true; return null;
                     case ToolbarItem ti: ((IMenuItemController)ti).Activate(); return null;
+                    case SwipeItemView siv: siv.OnInvoked(); return null;
                 }
                 if (n.Marker != null) { n.Map.ClickInfoWindow(n.Marker); return null; }
                 if (n.Element is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap) { tap.SendTapped(v); return null; }

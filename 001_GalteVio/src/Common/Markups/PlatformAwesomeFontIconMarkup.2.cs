@@ -23,9 +23,8 @@ namespace GalteVio.Common.Markups
                 throw new ArgumentNullException(nameof(FontAwesomeIcon.EnumIcon));
             }
 
-            // The enum value is the font glyph's code point, and the cast turns it into one
-            // character.
-            var icon = $"{(char) Icon}";
+            // The glyph is the member's Description.
+            var icon = Utils.ExtensionMethods.GetDescription(Icon);
             if (string.IsNullOrWhiteSpace(Text))
             {
                 return icon;

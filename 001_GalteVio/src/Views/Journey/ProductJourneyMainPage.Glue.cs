@@ -36,7 +36,7 @@ namespace GalteVio.Views.Journey
             gridNavBar.Children.Add(btnNavBarBack, 0, 1);
             gridNavBar.Children.Add(IconChanged, 0, 1);
 
-            var actCard = new Switch { HorizontalOptions = LayoutOptions.Center };
+            actCard = new Switch { HorizontalOptions = LayoutOptions.Center };
             actCard.SetBinding(Switch.IsToggledProperty, "ACTCardOn");
             actCard.SetBinding(IsVisibleProperty, "ShowButtonSelect");
 
@@ -86,6 +86,9 @@ namespace GalteVio.Views.Journey
 
             Content = new StackLayout { Spacing = 0, Children = { gridNavBar, new ScrollView { Content = new StackLayout { Children = { actCard, scanLogo, btnScan, scanView, result, card } } } } };
         }
+
+        // the card-mode switch (ACTCardOn)
+        private Switch actCard;
 
         private static Label Text(string path) => Text(new Binding(path));
 

@@ -3,10 +3,25 @@ using Xamarin.Forms;
 namespace GalteVio.Views.Journey
 {
     // Joins the decompiled journey card `ep` to the page: its page reference and its two nested
-    // row templates, the material row (CreateMaterialItemTemplate) and the "- TenDonVi: GiaTri" row.
+    // row templates, the material row (CreateMaterialItemTemplate) and the "- TenDonVi: GiaTri" row;
+    // and the extra-info rows, by Type: text and link (CreateDetailTemplate), images, videos.
     public partial class ScanProductJourneyPage
     {
-        private void LoadJourneyTemplate() => BindableLayout.SetItemTemplate(JourneyList, new DataTemplate(new ep { root = this }.LoadDataTemplate));
+        private void LoadJourneyTemplate()
+        {
+            BindableLayout.SetItemTemplate(JourneyList, new DataTemplate(new ep { root = this }.LoadDataTemplate));
+            var images = new DataTemplate(() =>
+            {
+                var list = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 15 };
+                list.SetBinding(BindableLayout.ItemsSourceProperty, "URLPath");
+                BindableLayout.SetItemTemplate(list, CreatePageImageTemplate());
+                return new ScrollView { Orientation = ScrollOrientation.Horizontal, Content = list };
+            });
+            BindableLayout.SetItemTemplateSelector(ExtraInfoList, new ItemDataTemlateSelectorProductInfo
+            {
+                TextTemplateItem = CreateDetailTemplate(), ImageCollectionTemplateItem = images, VideoTemplateItem = CreateUrlPathViewTemplate(), LinkTemplateItem = CreateDetailTemplate()
+            });
+        }
 
         private sealed partial class ep { internal ScanProductJourneyPage root; }
 
