@@ -65,6 +65,8 @@ namespace GalteVio.Device
                 PopupNavigation.Instance.PopAllAsync();
                 MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
                 WaitIdle();
+                // The plugin's reader belongs to the old app process: its handlers go with it.
+                Plugin.NFC.NfcDevice.Reset();
             }
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;

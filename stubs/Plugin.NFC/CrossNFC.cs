@@ -6,6 +6,7 @@
 //   NfcDevice.ReadTag(byte[] identifier)      -> while listening (StartListening called, not yet
 //       StopListening), raises OnMessageReceived with an ITagInfo whose Identifier is the bytes
 //       and whose Records are empty; returns whether it was delivered.
+//   NfcDevice.Reset()                         -> as in a new app process: no handlers, not listening.
 // Handlers run on the caller's thread.
 namespace Plugin.NFC
 {
@@ -66,6 +67,8 @@ namespace Plugin.NFC
         }
 
         internal void StatusChanged(bool on) => OnNfcStatusChanged?.Invoke(on);
+
+        internal void Reset() { listening = false; OnMessageReceived = null; OnNfcStatusChanged = null; }
     }
 
     public static class NfcDevice
@@ -73,6 +76,7 @@ namespace Plugin.NFC
         public static bool Supported { get; set; } = true;
         public static bool Enabled { get; set; } = true;
         public static bool ReadTag(byte[] identifier) => ((NFCImplementation)CrossNFC.Current).Deliver(identifier);
+        public static void Reset() => ((NFCImplementation)CrossNFC.Current).Reset();
         public static void SetEnabled(bool on)
         {
             Enabled = on;

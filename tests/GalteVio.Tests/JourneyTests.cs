@@ -149,7 +149,7 @@ namespace GalteVio.Tests
             var screen = f.Do("tap btnNext", "nfc 04CA0002", "tap Yes");
             Assert.Contains("The ACT card was issued successfully.", screen);
             screen = f.Do("tap Close");
-            Assert.Contains("== ACTCardProvidingStep1Page", screen);
+            Assert.True(screen.StartsWith("== ACTCardProvidingStep1Page"), screen);
         }
 
         [Fact]
