@@ -193,5 +193,61 @@ namespace GalteVio.Tests
             }
             finally { server.StopAsync().Wait(); }
         }
+
+        [Fact]
+        public void JourneyRules_StatesBySaleAndViews_SoldStatus_UnknownTagOrCode()
+        {
+            f.Launch();
+            RecordAndImport();
+            Assert.Contains("label Sản phẩm đang lưu thông", f.Do("gps 10.77 106.7", "tap scanButton", "nfc 04A1B2C3"));
+            Ok(Post("/api/SelneBex/XuatKho", $"{{\"GuidUser\":\"{Owner}\",\"TruePoint\":\"7002\",\"Rfid\":[\"04A1B2C3\"],\"IsXuatBan\":true,\"HoTenNguoiMua\":\"Khách lẻ\"}}"));
+            Assert.Contains("label Lần đầu xem sau khi bán", f.Do("nfc 04A1B2C3"));
+            Assert.Contains("label Đã được xem 1 lần sau khi bán", f.Do("nfc 04A1B2C3"));
+            Assert.Contains("label#lblTrangThai Sold", f.Do("tap Journey"));
+            var screen = f.Do("back", "nfc 04FFFFFF");
+            Assert.StartsWith("== ProductJourneyMainPage", screen);
+            Assert.DoesNotContain("[View map]", screen);
+            Assert.Contains("qr-scanner#scanView scanning", f.Do("tap IconChanged", "qr NOT-A-TAG"));
+        }
+
+        [Fact]
+        public void ActCardRules_RecalledCardNotFound_FormChecks()
+        {
+            f.Launch();
+            IssueCard("04CA0005", "2468");
+            var id = Json(Post("/api/TrueData/DanhSachTheACT", "{}"))["data"][0]["Id"].ToString();
+            Ok(Post("/api/TrueData/ThuHoiTheACT", $"{{\"Id\":\"{id}\",\"Guiduser\":\"{Admin}\"}}"));
+            var screen = f.Do("gps 10.77 106.7", "tap scanButton", "tap actCard", "nfc 04CA0005");
+            Assert.Contains("KHÔNG TÌM THẤY THÔNG TIN THẺ", screen);
+            Assert.DoesNotContain("Trần An", screen);
+            f.Do("tap btnNavBarBack");
+            SignInAsAct();
+            Assert.Contains("Please enter the expert code.", f.Do("tap BvMore", "tap Issue ACT card", "tap btnNext"));
+            Assert.Contains("The expert code is not valid.", f.Do("tap Close", "type txtMaCV 12ab", "tap btnNext"));
+            screen = f.Do("tap Close", "type txtMaCV 5678", "type txtHoDem Lê", "type txtTen Bình", "type txtCMND 079000111222",
+                "type txtPhone 0909000111", "type txtEmail binh@example.com", "tap btnNext", $"photo {Jpeg("one")}", "tap btnTakePhoto", "tap @1", "tap btnNext");
+            Assert.Contains("Please add at least 2 ID card photos.", screen);
+        }
+
+        [Fact]
+        public void UpdateRules_RequiredHasNoLater_LaterSkipsThatVersion()
+        {
+            var server = LaunchWithSeed(seed => { seed["AppVersion"]["Version"] = 3; seed["AppVersion"]["IsBatBuoc"] = true; });
+            try
+            {
+                var screen = f.Phone.Screen();
+                Assert.Contains("button#buttonClose [Cập nhật]", screen);
+                Assert.DoesNotContain("Để sau", screen);
+            }
+            finally { server.StopAsync().Wait(); }
+            server = LaunchWithSeed(seed => seed["AppVersion"]["Version"] = 2);
+            try
+            {
+                Assert.DoesNotContain("opened:", f.Do("tap Để sau"));
+                f.Phone.Start();
+                Assert.StartsWith("== MainPage", f.Phone.Screen());
+            }
+            finally { server.StopAsync().Wait(); }
+        }
     }
 }

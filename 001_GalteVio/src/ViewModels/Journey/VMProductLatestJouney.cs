@@ -129,11 +129,8 @@ namespace GalteVio.ViewModels.Journey
         }
         async Task ProductJourneyAction()
         {
+            // The page closes itself (StopShowingCommand pops its popups or the page).
             var page = new ScanProductJourneyPage();
-            page.ClosePage += (_s, _e) =>
-                {
-                    Application.Current.MainPage.Navigation.PopModalAsync();
-                };
             await Application.Current.MainPage.Navigation.PushModalAsync(page);
             // The current tag string is handed to the scan page after it has been pushed, so the
             // page starts with the last tag read here.
