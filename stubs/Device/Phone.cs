@@ -65,13 +65,13 @@ namespace GalteVio.Device
                 PopupNavigation.Instance.PopAllAsync();
                 MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
                 WaitIdle();
-                // The plugin's reader belongs to the old app process: its handlers go with it.
-                Plugin.NFC.NfcDevice.Reset();
             }
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            // A launch is a new app process: the NFC reader keeps no handlers of an earlier run.
+            Plugin.NFC.NfcDevice.Reset();
             PhoneState.Launch(launcher);
             WaitIdle();
         }
