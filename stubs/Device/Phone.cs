@@ -77,6 +77,8 @@ namespace GalteVio.Device
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
+            // A launch is a new app process: the NFC reader keeps no handlers of an earlier run.
+            Plugin.NFC.NfcDevice.Reset();
             PhoneState.Launch(launcher);
             WaitIdle();
         }
@@ -276,6 +278,11 @@ namespace GalteVio.Device
                         Item(null, item, items, node, nodes, names, view, view == null ? item?.ToString() : null);
                     }
                     break;
+                case SwipeView swipe:
+                    // The swipe items are shown after the content, as if swiped open.
+                    foreach (var child in ((IElementController)e).LogicalChildren.Concat(new[] { swipe.LeftItems, swipe.RightItems, swipe.TopItems, swipe.BottomItems }.SelectMany(i => i).OfType<Element>()).ToList())
+                        Visit(child, node, nodes, names);
+                    break;
                 case XMap map when Platform.GetRenderer(map) is Xamarin.Forms.Maps.Android.MapRenderer renderer:
                     foreach (var marker in renderer.NativeMap.Markers)
                     {
@@ -374,6 +381,7 @@ namespace GalteVio.Device
                     case Switch sw: sw.IsToggled = !sw.IsToggled; return null;
                     case RadioButton rb: rb.IsChecked = true; return null;
                     case ToolbarItem ti: ((IMenuItemController)ti).Activate(); return null;
+                    case SwipeItemView siv: siv.OnInvoked(); return null;
                 }
                 if (n.Marker != null) { n.Map.ClickInfoWindow(n.Marker); return null; }
                 if (n.Element is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap) { tap.SendTapped(v); return null; }
