@@ -361,6 +361,11 @@ namespace GalteVio.Device
                     case ToolbarItem ti: ((IMenuItemController)ti).Activate(); return null;
                 }
                 if (n.Marker != null) { n.Map.ClickInfoWindow(n.Marker); return null; }
+                // An input-transparent view lets the tap through to what its layout draws beneath it.
+                if (n.Element is View t && t.InputTransparent && t.Parent is Layout<View> under)
+                    foreach (var u in under.Children.TakeWhile(c => c != t).Reverse())
+                        if (u.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) { g.SendTapped(u); return null; }
+                        else if (TouchEffect.GetCommand(u) != null) { TouchEffect.Tap(u); return null; }
                 if (n.Element is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap) { tap.SendTapped(v); return null; }
                 if (TouchEffect.GetCommand(n.Element) != null) { TouchEffect.Tap(n.Element); return null; }
                 if (n.Owner is ListView list)
@@ -387,8 +392,11 @@ namespace GalteVio.Device
             var space = arg.IndexOf(' ');
             var target = space < 0 ? arg : arg.Substring(0, space);
             var text = space < 0 ? "" : arg.Substring(space + 1);
-            var input = Find(target, n => n.Element is InputView && n.Name == target)?.Element as InputView
-                ?? Walk(Shown(Root())).Select(n => n.Element).OfType<InputView>().FirstOrDefault(i => Placeholder(i) == target);
+            var input = Find(target, n => n.Element is InputView && n.Name == target)?.Element as InputView;
+            // A placeholder may hold spaces: the longest one the line starts with.
+            if (input == null && Walk(Shown(Root())).Select(n => n.Element).OfType<InputView>().Where(i => Placeholder(i) is string p && p.Length > 0
+                && (arg == p || arg.StartsWith(p + " "))).OrderByDescending(i => Placeholder(i).Length).FirstOrDefault() is InputView held)
+                (input, text) = (held, arg.Substring(Placeholder(held).Length).TrimStart());
             if (input == null) return "no entry: " + target;
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             input.Text = text;
