@@ -186,9 +186,7 @@ namespace GalteVio.ViewModels.RFID
                     if (rs && Model.isSuccess)
                     {
                         await Current.MainPage.Navigation.PopAsync();
-                        // Unsubscribes a different key from the one subscribed in Init, so the
-                        // scan subscription stays active after a successful save.
-                        MessagingCenter.Instance.Unsubscribe<byte[]>(this, KeyValue.TraDanhSachKetQua.GetDescription());
+                        MessagingCenter.Instance.Unsubscribe<byte[]>(this, KeyValue.CollaboratorTruePointSetting.GetDescription());
                     }
                 });
             });

@@ -249,9 +249,7 @@ namespace GalteVio.ViewModels.RFID
                     if (rs && Model.isSuccess)
                     {
                         await Current.MainPage.Navigation.PopAsync();
-                        // This key differs from the one subscribed in Init, so the scan
-                        // subscription survives a successful save.
-                        MessagingCenter.Instance.Unsubscribe<byte[]>(this, KeyValue.TraDanhSachKetQua.GetDescription());
+                        MessagingCenter.Instance.Unsubscribe<byte[]>(this, KeyValue.SuperUserTruePointSetting.GetDescription());
                     }
                 });
             });
