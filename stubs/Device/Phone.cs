@@ -34,6 +34,7 @@ namespace GalteVio.Device
         static int hooked;
         int toastMark, uriMark, crashMark;
         object transitionMark;
+        string startedDir;
 
         /// <summary>dataDir is the app's data folder on this phone (Application.Properties, pictures);
         /// null keeps the default, a folder in the temp directory that lasts between runs.</summary>
@@ -59,13 +60,18 @@ namespace GalteVio.Device
                 ToastExtensions.ToastShown += text => { lock (PhoneState.Toasts) PhoneState.Toasts.Add(text); };
                 DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
             }
+            var next = PhoneState.DataDir;
             if (PhoneState.Activities.Count > 0)
             {
-                // A second start in the same process restarts the app: its screens close first.
+                // A second start in the same process restarts the app: its screens close first,
+                // and it saves its properties into its own data folder, not the next one.
+                PhoneState.DataDir = startedDir ?? next;
                 PopupNavigation.Instance.PopAllAsync();
                 MainThread.Invoke(() => { PhoneState.Activities.ForEach(a => a.Finish()); return 0; });
                 WaitIdle();
+                PhoneState.DataDir = next;
             }
+            startedDir = next;
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
