@@ -35,7 +35,6 @@ namespace GalteVio.Device
         int toastMark, uriMark, crashMark;
         string startedDir;
         object transitionMark;
-        string startedDir;
 
         /// <summary>dataDir is the app's data folder on this phone (Application.Properties, pictures);
         /// null keeps the default, a folder in the temp directory that lasts between runs.</summary>
@@ -365,8 +364,8 @@ namespace GalteVio.Device
             for (var n = Find(target); n != null; n = n.Parent)
             {
                 // An input-transparent view lets the tap through to what a Grid stacks beneath it.
-                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is View under)
-                { under.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(under); return null; }
+                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TouchEffect.GetCommand(v) != null) is View under)
+                { if (under.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) g.SendTapped(under); else TouchEffect.Tap(under); return null; }
                 switch (n.Element)
                 {
                     case Button b: if (!b.IsEnabled) return "disabled: " + target; b.SendClicked(); return null;
@@ -377,11 +376,6 @@ namespace GalteVio.Device
                     case ToolbarItem ti: ((IMenuItemController)ti).Activate(); return null;
                 }
                 if (n.Marker != null) { n.Map.ClickInfoWindow(n.Marker); return null; }
-                // An input-transparent view lets the tap through to what its layout draws beneath it.
-                if (n.Element is View t && t.InputTransparent && t.Parent is Layout<View> under)
-                    foreach (var u in under.Children.TakeWhile(c => c != t).Reverse())
-                        if (u.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) { g.SendTapped(u); return null; }
-                        else if (TouchEffect.GetCommand(u) != null) { TouchEffect.Tap(u); return null; }
                 if (n.Element is View v && v.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer tap) { tap.SendTapped(v); return null; }
                 if (TouchEffect.GetCommand(n.Element) != null) { TouchEffect.Tap(n.Element); return null; }
                 if (n.Owner is ListView list)
