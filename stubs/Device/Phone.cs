@@ -371,8 +371,8 @@ namespace GalteVio.Device
             for (var n = Find(target); n != null; n = n.Parent)
             {
                 // An input-transparent view lets the tap through to what a Grid stacks beneath it.
-                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any()) is View under)
-                { under.GestureRecognizers.OfType<TapGestureRecognizer>().First().SendTapped(under); return null; }
+                if (n.Element is View t && t.InputTransparent && t.Parent is Grid grid && grid.Children.Take(grid.Children.IndexOf(t)).LastOrDefault(v => v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TouchEffect.GetCommand(v) != null) is View under)
+                { if (under.GestureRecognizers.OfType<TapGestureRecognizer>().FirstOrDefault() is TapGestureRecognizer g) g.SendTapped(under); else TouchEffect.Tap(under); return null; }
                 switch (n.Element)
                 {
                     case Button b: if (!b.IsEnabled) return "disabled: " + target; b.SendClicked(); return null;
@@ -410,8 +410,11 @@ namespace GalteVio.Device
             var space = arg.IndexOf(' ');
             var target = space < 0 ? arg : arg.Substring(0, space);
             var text = space < 0 ? "" : arg.Substring(space + 1);
-            var input = Find(target, n => n.Element is InputView && n.Name == target)?.Element as InputView
-                ?? Walk(Shown(Root())).Select(n => n.Element).OfType<InputView>().FirstOrDefault(i => Placeholder(i) == target);
+            var input = Find(target, n => n.Element is InputView && n.Name == target)?.Element as InputView;
+            // A placeholder may hold spaces: the longest one the line starts with.
+            if (input == null && Walk(Shown(Root())).Select(n => n.Element).OfType<InputView>().Where(i => Placeholder(i) is string p && p.Length > 0
+                && (arg == p || arg.StartsWith(p + " "))).OrderByDescending(i => Placeholder(i).Length).FirstOrDefault() is InputView held)
+                (input, text) = (held, arg.Substring(Placeholder(held).Length).TrimStart());
             if (input == null) return "no entry: " + target;
             input.SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
             input.Text = text;
