@@ -1,5 +1,4 @@
 using System.Threading;
-using GalteVio.Common.Bussiness;
 using Xunit;
 
 namespace GalteVio.Tests
@@ -17,7 +16,6 @@ namespace GalteVio.Tests
         /// signed in as the applicator on the extended-functions menu.</summary>
         void Start()
         {
-            Setting.Instance.CurrentTruePoint = null; // session state of the app's process, which the relaunch keeps
             f.Launch();
             f.Post("api/TrueData/UpdateRFID", $"{{\"rfiDs\":[\"AA0001\",\"AA0002\"],\"GuidUser\":\"{Admin}\"}}");
             f.Post("api/TrueData/UpdateTruePointTheoNhaUngDung", $"{{\"GuidNhaUngDung\":\"{Owner}\",\"RfiDs\":[\"AA0001\",\"AA0002\"],\"GuidUser\":\"{Admin}\"}}");

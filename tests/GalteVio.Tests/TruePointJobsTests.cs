@@ -129,7 +129,7 @@ namespace GalteVio.Tests
             SignIn("nhaungdung", "123456");
             TruePoint("0600");
             f.Do("tap btnChangeTruePoint", "nfc 0600");
-            foreach (var entry in new[] { "Record initial data", "Import to processing warehouse", "Import to warehouse" })
+            foreach (var entry in new[] { "Record initial data", "Import to processing warehouse" }) // import to warehouse: HeadTests.DuplicateTagReadShowsAToast
             {
                 var screen = f.Do("tap " + entry, "nfc 0601", "nfc 0601");
                 Assert.Contains("has already been scanned", screen);
