@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -46,7 +47,6 @@ namespace GalteVio.Device
         /// <summary>Launches the app (its MainLauncher activity) and waits until it is idle.</summary>
         public void Start()
         {
-            var dataDir = PhoneState.DataDir;
             Directory.CreateDirectory(PhoneState.DataDir);
             DeviceState.DeviceName = DeviceState.DeviceName ?? "Android Phone";
             DeviceState.AppVersion = DeviceState.AppVersion ?? "1.0";
@@ -73,6 +73,8 @@ namespace GalteVio.Device
                 PhoneState.DataDir = next;
             }
             startedDir = next;
+            // The phone's language setting, which the app's "System" language follows.
+            MainThread.Invoke(() => { CultureInfo.DefaultThreadCurrentCulture = CultureInfo.DefaultThreadCurrentUICulture = CultureInfo.CurrentCulture = CultureInfo.CurrentUICulture = new CultureInfo("en-US"); return 0; });
             lock (PhoneState.Dialogs) PhoneState.Dialogs.Clear();
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
