@@ -28,8 +28,6 @@ namespace Android.App
         protected virtual void OnStart() { }
         protected virtual void OnResume() { }
         protected virtual void OnPause() { }
-        protected virtual void OnStop() { }
-        protected virtual void OnDestroy() { }
         public virtual void OnBackPressed() => Finish();
 
         public void Finish()
@@ -38,7 +36,7 @@ namespace Android.App
             MainThread.Post(() =>
             {
                 if (!PhoneState.Activities.Remove(this)) return;
-                OnPause(); OnStop(); OnDestroy();
+                OnPause();
             });
         }
 
@@ -49,7 +47,7 @@ namespace Android.App
             var top = PhoneState.Activities.Count > 0 ? PhoneState.Activities[PhoneState.Activities.Count - 1] : null;
             var activity = (Activity)Activator.CreateInstance(intent.Component);
             PhoneState.Activities.Add(activity);
-            if (top != null && !top.IsFinishing) { top.OnPause(); top.OnStop(); }
+            if (top != null && !top.IsFinishing) { top.OnPause(); }
             activity.OnCreate(null); activity.OnStart(); activity.OnResume();
         });
     }

@@ -28,7 +28,6 @@ namespace Android.Graphics
         internal Bitmap(Image<Rgba32> image) { Image = image; }
         public int Width => Image.Width;
         public int Height => Image.Height;
-        public bool IsRecycled => Image == null;
 
         public enum CompressFormat { Jpeg, Png }
 
@@ -138,10 +137,9 @@ namespace Android.Graphics.Drawables
     {
         public float CornerRadius { get; private set; }
         public int StrokeWidth { get; private set; }
-        public Color StrokeColor { get; private set; }
         public Color Color { get; private set; }
         public void SetCornerRadius(float radius) => CornerRadius = radius;
-        public void SetStroke(int width, Color color) { StrokeWidth = width; StrokeColor = color; }
+        public void SetStroke(int width, Color color) => StrokeWidth = width;
         public void SetColor(Color argb) => Color = argb;
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for Rg.Plugins.Popup: PopupPage, a ContentPage shown over the current page through
 // PopupNavigation.Instance. Its lifecycle hooks run from PopupNavigation's push and removal.
-// Phone hook: SendBackgroundClick() is a tap on the dimmed background around the popup.
 using System.Threading.Tasks;
 using Rg.Plugins.Popup.Animations;
 using Rg.Plugins.Popup.Services;
@@ -35,13 +34,6 @@ namespace Rg.Plugins.Popup.Pages
         {
             get => (PopupAnimation)GetValue(AnimationProperty);
             set => SetValue(AnimationProperty, value);
-        }
-
-        /// <summary>A tap on the background: closes the popup when OnBackgroundClicked says so.</summary>
-        public void SendBackgroundClick()
-        {
-            if (OnBackgroundClicked())
-                PopupNavigation.Instance.RemovePageAsync(this);
         }
 
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;

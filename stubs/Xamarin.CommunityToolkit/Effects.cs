@@ -21,13 +21,9 @@ namespace Xamarin.CommunityToolkit.Effects
             BindableProperty.CreateAttached("PressedOpacity", typeof(double), typeof(TouchEffect), 1.0);
 
         public static ICommand GetCommand(BindableObject view) => (ICommand)view.GetValue(CommandProperty);
-        public static void SetCommand(BindableObject view, ICommand value) => view.SetValue(CommandProperty, value);
         public static object GetCommandParameter(BindableObject view) => view.GetValue(CommandParameterProperty);
-        public static void SetCommandParameter(BindableObject view, object value) => view.SetValue(CommandParameterProperty, value);
         public static double GetNormalOpacity(BindableObject view) => (double)view.GetValue(NormalOpacityProperty);
-        public static void SetNormalOpacity(BindableObject view, double value) => view.SetValue(NormalOpacityProperty, value);
         public static double GetPressedOpacity(BindableObject view) => (double)view.GetValue(PressedOpacityProperty);
-        public static void SetPressedOpacity(BindableObject view, double value) => view.SetValue(PressedOpacityProperty, value);
 
         public static bool Tap(Element element)
         {
@@ -57,13 +53,9 @@ namespace Xamarin.CommunityToolkit.Effects
             BindableProperty.CreateAttached("OffsetY", typeof(double), typeof(ShadowEffect), 0.0);
 
         public static Color GetColor(BindableObject view) => (Color)view.GetValue(ColorProperty);
-        public static void SetColor(BindableObject view, Color value) => view.SetValue(ColorProperty, value);
         public static double GetOpacity(BindableObject view) => (double)view.GetValue(OpacityProperty);
-        public static void SetOpacity(BindableObject view, double value) => view.SetValue(OpacityProperty, value);
         public static double GetRadius(BindableObject view) => (double)view.GetValue(RadiusProperty);
-        public static void SetRadius(BindableObject view, double value) => view.SetValue(RadiusProperty, value);
         public static double GetOffsetY(BindableObject view) => (double)view.GetValue(OffsetYProperty);
-        public static void SetOffsetY(BindableObject view, double value) => view.SetValue(OffsetYProperty, value);
     }
 
     public static class IconTintColorEffect
@@ -72,7 +64,6 @@ namespace Xamarin.CommunityToolkit.Effects
             BindableProperty.CreateAttached("TintColor", typeof(Color), typeof(IconTintColorEffect), Color.Default);
 
         public static Color GetTintColor(BindableObject view) => (Color)view.GetValue(TintColorProperty);
-        public static void SetTintColor(BindableObject view, Color value) => view.SetValue(TintColorProperty, value);
     }
 
     public static class SafeAreaEffect
@@ -81,7 +72,6 @@ namespace Xamarin.CommunityToolkit.Effects
             BindableProperty.CreateAttached("SafeArea", typeof(SafeArea), typeof(SafeAreaEffect), default(SafeArea));
 
         public static SafeArea GetSafeArea(BindableObject view) => (SafeArea)view.GetValue(SafeAreaProperty);
-        public static void SetSafeArea(BindableObject view, SafeArea value) => view.SetValue(SafeAreaProperty, value);
     }
 
     /// <summary>Which edges (left, top, right, bottom) keep clear of the device's notches and bars.</summary>

@@ -1,7 +1,7 @@
 // Stand-in for Xamarin.Forms.Maps: the map view and its pins, with only the members the app uses.
 // There is no map tile drawing; the Map keeps what the app gives it so the phone (stubs/Device)
-// can show it: Pins (the pins placed), LastMoveToRegion / VisibleRegion (the region last moved to
-// with MoveToRegion, null before), MapType, IsShowingUser, TrafficEnabled, HasScrollEnabled and
+// can show it: Pins (the pins placed), VisibleRegion (the region last moved to with MoveToRegion,
+// null before), MapType, IsShowingUser, TrafficEnabled, HasScrollEnabled and
 // HasZoomEnabled as set.
 using System.Collections.ObjectModel;
 
@@ -10,7 +10,6 @@ namespace Xamarin.Forms.Maps
     public class Map : View
     {
         public ObservableCollection<Pin> Pins { get; } = new ObservableCollection<Pin>();
-        public MapSpan LastMoveToRegion { get; private set; }
         public MapSpan VisibleRegion { get; private set; }
         public MapType MapType { get; set; }
         public bool IsShowingUser { get; set; }
@@ -18,7 +17,7 @@ namespace Xamarin.Forms.Maps
         public bool HasScrollEnabled { get; set; } = true;
         public bool HasZoomEnabled { get; set; } = true;
 
-        public void MoveToRegion(MapSpan mapSpan) => LastMoveToRegion = VisibleRegion = mapSpan;
+        public void MoveToRegion(MapSpan mapSpan) => VisibleRegion = mapSpan;
     }
 
     public enum MapType { Street }
