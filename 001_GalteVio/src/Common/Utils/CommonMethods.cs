@@ -15,9 +15,9 @@ namespace GalteVio.Common.Utils
         /// <summary>
         /// Key sent with the start-up lookups (domain list and app version).
         /// </summary>
-        public const string AppKey = "GalteVio";
-        public const string ApiDomainRoute = "/api/Config/GetDomain";
-        public const string ApiAppVersionRoute = "/api/Config/GetAppVersion";
+        private const string AppKey = "GalteVio";
+        private const string ApiDomainRoute = "/api/Config/GetDomain";
+        private const string ApiAppVersionRoute = "/api/Config/GetAppVersion";
         private const string SkipAppVersionKey = "SkipAppVersion";
 
         /// <summary>
