@@ -8,7 +8,7 @@ namespace GalteVio.Views.PopupView
     // in the pieces as CreateCustomerItemTemplate (system receivers) and CreateCustomerItem (loyal customers).
     public partial class SelectCustomerPopup
     {
-        /// <summary>What the sender of ResultEvent means; the values are VMSelectCustomer's codes.</summary>
+        /// <summary>What the sender of ResultEvent means.</summary>
         public enum ItemSelected { TruePoint = 1, Customer = 0, AddNew = 2 }
 
         private SelectCustomerPopup PageView;
