@@ -8,8 +8,8 @@ namespace GalteVio.Common.Markups
     public static class AppResource
     {
         /// <summary>
-        /// The app's ThemeMainColor resource.
+        /// The app's ThemeMainColor resource, as App keeps it.
         /// </summary>
-        public static Color Primary => Application.Current.Resources.TryGetValue("ThemeMainColor", out object color) ? (Color)color : Color.Default;
+        public static Color Primary => App.MainBackground;
     }
 }

@@ -20,7 +20,7 @@ namespace GalteVio.Views.Journey
             CurrentPage = this;
             NavigationPage.SetHasNavigationBar(this, false);
 
-            gridNavBar = new Grid { BackgroundColor = (Color)Application.Current.Resources["ThemeMainColor"], BindingContext = new VMNavigationBar() };
+            gridNavBar = new Grid { BackgroundColor = App.MainBackground, BindingContext = new VMNavigationBar() };
             statusBarRow = new RowDefinition();
             statusBarRow.SetBinding(RowDefinition.HeightProperty, "StartusBarHeight");
             navBarRow = new RowDefinition();
