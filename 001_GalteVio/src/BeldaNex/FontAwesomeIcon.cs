@@ -11,8 +11,8 @@ namespace BeldaNex
         /// <summary>
         /// Cross and tick, the glyphs that mark a rejected or an accepted tag.
         /// </summary>
-        public const string Close = "\uF00D";
-        public const string Check = "\uF00C";
+        public const string Close = Icon.Delete;
+        public const string Check = Icon.Check;
         public string ICON_TIMES => Close;
         public string ICON_CHECK => Check;
         public SolidIcons Solid { get; } = new SolidIcons();
