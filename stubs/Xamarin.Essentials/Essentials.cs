@@ -136,14 +136,11 @@ namespace Xamarin.Essentials
 
     public static class MediaPicker
     {
-        public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null) => Task.FromResult(TakePicked());
-        public static Task<FileResult> CapturePhotoAsync(MediaPickerOptions options = null) => Task.FromResult(TakePicked());
-
-        static FileResult TakePicked()
+        public static Task<FileResult> PickPhotoAsync(MediaPickerOptions options = null)
         {
             var path = DeviceState.PickedPhotoPath;
             DeviceState.PickedPhotoPath = null;
-            return path == null ? null : new FileResult(path);
+            return Task.FromResult(path == null ? null : new FileResult(path));
         }
     }
 
