@@ -6,14 +6,7 @@ namespace FFImageLoading.Forms
 {
     public class CachedImage : Image
     {
-        public static readonly BindableProperty BitmapOptimizationsProperty =
-            BindableProperty.Create(nameof(BitmapOptimizations), typeof(bool), typeof(CachedImage), false);
-
         /// <summary>Carried only: images are not downsampled here.</summary>
-        public bool BitmapOptimizations
-        {
-            get => (bool)GetValue(BitmapOptimizationsProperty);
-            set => SetValue(BitmapOptimizationsProperty, value);
-        }
+        public bool BitmapOptimizations { get; set; }
     }
 }

@@ -4,21 +4,12 @@ using Xamarin.Forms;
 
 namespace Rg.Plugins.Popup.Animations
 {
-    public abstract class PopupAnimation : BindableObject
+    public abstract class PopupAnimation
     {
-        public static readonly BindableProperty DurationInProperty =
-            BindableProperty.Create(nameof(DurationIn), typeof(uint), typeof(PopupAnimation), 200u);
-        public static readonly BindableProperty EasingInProperty =
-            BindableProperty.Create(nameof(EasingIn), typeof(Easing), typeof(PopupAnimation), Easing.Linear);
-        public static readonly BindableProperty EasingOutProperty =
-            BindableProperty.Create(nameof(EasingOut), typeof(Easing), typeof(PopupAnimation), Easing.Linear);
-        public static readonly BindableProperty HasBackgroundAnimationProperty =
-            BindableProperty.Create(nameof(HasBackgroundAnimation), typeof(bool), typeof(PopupAnimation), false);
-
-        public uint DurationIn { get => (uint)GetValue(DurationInProperty); set => SetValue(DurationInProperty, value); }
-        public Easing EasingIn { get => (Easing)GetValue(EasingInProperty); set => SetValue(EasingInProperty, value); }
-        public Easing EasingOut { get => (Easing)GetValue(EasingOutProperty); set => SetValue(EasingOutProperty, value); }
-        public bool HasBackgroundAnimation { get => (bool)GetValue(HasBackgroundAnimationProperty); set => SetValue(HasBackgroundAnimationProperty, value); }
+        public uint DurationIn { get; set; } = 200;
+        public Easing EasingIn { get; set; } = Easing.Linear;
+        public Easing EasingOut { get; set; } = Easing.Linear;
+        public bool HasBackgroundAnimation { get; set; }
     }
 
     public class FadeAnimation : PopupAnimation { }
@@ -27,12 +18,7 @@ namespace Rg.Plugins.Popup.Animations
 
     public class MoveAnimation : PopupAnimation
     {
-        public static readonly BindableProperty PositionInProperty =
-            BindableProperty.Create(nameof(PositionIn), typeof(MoveAnimationOptions), typeof(MoveAnimation), MoveAnimationOptions.Bottom);
-        public static readonly BindableProperty PositionOutProperty =
-            BindableProperty.Create(nameof(PositionOut), typeof(MoveAnimationOptions), typeof(MoveAnimation), MoveAnimationOptions.Bottom);
-
-        public MoveAnimationOptions PositionIn { get => (MoveAnimationOptions)GetValue(PositionInProperty); set => SetValue(PositionInProperty, value); }
-        public MoveAnimationOptions PositionOut { get => (MoveAnimationOptions)GetValue(PositionOutProperty); set => SetValue(PositionOutProperty, value); }
+        public MoveAnimationOptions PositionIn { get; set; } = MoveAnimationOptions.Bottom;
+        public MoveAnimationOptions PositionOut { get; set; } = MoveAnimationOptions.Bottom;
     }
 }

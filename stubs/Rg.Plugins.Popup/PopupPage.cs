@@ -9,32 +9,13 @@ namespace Rg.Plugins.Popup.Pages
 {
     public class PopupPage : ContentPage
     {
-        public static readonly BindableProperty CloseWhenBackgroundIsClickedProperty =
-            BindableProperty.Create(nameof(CloseWhenBackgroundIsClicked), typeof(bool), typeof(PopupPage), true);
-        public static readonly BindableProperty BackgroundInputTransparentProperty =
-            BindableProperty.Create(nameof(BackgroundInputTransparent), typeof(bool), typeof(PopupPage), false);
-        public static readonly BindableProperty AnimationProperty =
-            BindableProperty.Create(nameof(Animation), typeof(PopupAnimation), typeof(PopupPage));
-
-        public bool CloseWhenBackgroundIsClicked
-        {
-            get => (bool)GetValue(CloseWhenBackgroundIsClickedProperty);
-            set => SetValue(CloseWhenBackgroundIsClickedProperty, value);
-        }
+        public bool CloseWhenBackgroundIsClicked { get; set; } = true;
 
         /// <summary>Carried: whether taps on the background pass to the page below.</summary>
-        public bool BackgroundInputTransparent
-        {
-            get => (bool)GetValue(BackgroundInputTransparentProperty);
-            set => SetValue(BackgroundInputTransparentProperty, value);
-        }
+        public bool BackgroundInputTransparent { get; set; }
 
         /// <summary>Carried: how the popup comes in and goes out (nothing is drawn here).</summary>
-        public PopupAnimation Animation
-        {
-            get => (PopupAnimation)GetValue(AnimationProperty);
-            set => SetValue(AnimationProperty, value);
-        }
+        public PopupAnimation Animation { get; set; }
 
         protected virtual bool OnBackgroundClicked() => CloseWhenBackgroundIsClicked;
 

@@ -26,21 +26,14 @@ namespace Xamarin.CommunityToolkit.UI.Views
     {
         public static byte[] NextPhoto { get; set; }
 
-        public static readonly BindableProperty CameraOptionsProperty =
-            BindableProperty.Create(nameof(CameraOptions), typeof(CameraOptions), typeof(CameraView), CameraOptions.Default);
-        public static readonly BindableProperty CaptureModeProperty =
-            BindableProperty.Create(nameof(CaptureMode), typeof(CameraCaptureMode), typeof(CameraView), CameraCaptureMode.Photo);
-        public static readonly BindableProperty FlashModeProperty =
-            BindableProperty.Create(nameof(FlashMode), typeof(CameraFlashMode), typeof(CameraView), CameraFlashMode.Off);
-
         public CameraView() => ShutterCommand = new Command(Shutter);
 
         public event EventHandler<MediaCapturedEventArgs> MediaCaptured;
         public event EventHandler<string> MediaCaptureFailed;
 
-        public CameraOptions CameraOptions { get => (CameraOptions)GetValue(CameraOptionsProperty); set => SetValue(CameraOptionsProperty, value); }
-        public CameraCaptureMode CaptureMode { get => (CameraCaptureMode)GetValue(CaptureModeProperty); set => SetValue(CaptureModeProperty, value); }
-        public CameraFlashMode FlashMode { get => (CameraFlashMode)GetValue(FlashModeProperty); set => SetValue(FlashModeProperty, value); }
+        public CameraOptions CameraOptions { get; set; }
+        public CameraCaptureMode CaptureMode { get; set; }
+        public CameraFlashMode FlashMode { get; set; }
         public ICommand ShutterCommand { get; }
 
         void Shutter()
