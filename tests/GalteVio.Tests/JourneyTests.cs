@@ -91,6 +91,7 @@ namespace GalteVio.Tests
             var screen = f.Launch();
             Assert.StartsWith("== MainPage", screen);
             Assert.Contains("label#lblVersion v1.0 build 1", screen);
+            Assert.Contains("button#BvMore [Sign in]", screen);
             Assert.DoesNotContain("popup", screen);
         }
 
