@@ -96,7 +96,9 @@ namespace Xamarin.Forms.Platform.Android
                 MainThread.Post(() => { attachQueued = false; Attach(Application.Current); });
             };
             Page = page;
-            page.NavigationProxy.Inner = this;
+            // The application's navigation reaches the platform; the main page's and each modal
+            // page's own navigation go through it (Application sets that up).
+            Application.Current.NavigationProxy.Inner = this;
             Attach(page);
             page.SendAppearing();
         }
