@@ -1,8 +1,10 @@
 // The phone: launches the app's Android head on the Android stand-in, shows its screen as text and
 // acts as the user (taps, typing, back) and as the device (NFC tags, QR codes, GPS, photos).
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Diagnostics.Tracing;
 using System.Globalization;
 using System.IO;
 using System.Linq;
@@ -33,6 +35,7 @@ namespace GalteVio.Device
     {
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static int hooked;
+        static TaskWatch taskWatch;
         int toastMark, uriMark, crashMark;
         string startedDir;
         object transitionMark;
@@ -60,6 +63,7 @@ namespace GalteVio.Device
                 DeviceState.Opened += uri => { lock (PhoneState.OpenedUris) PhoneState.OpenedUris.Add(uri); };
                 ToastExtensions.ToastShown += text => { lock (PhoneState.Toasts) PhoneState.Toasts.Add(text); };
                 DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
+                taskWatch = new TaskWatch();
             }
             var next = PhoneState.DataDir;
             if (PhoneState.Activities.Count > 0)
@@ -85,8 +89,9 @@ namespace GalteVio.Device
             WaitIdle();
         }
 
-        /// <summary>Waits until no web request is open and the main thread has been quiet for
-        /// quietMs; false if that does not happen within timeoutMs.</summary>
+        /// <summary>Waits until no web request is open, no task the app queued on the thread pool
+        /// is left to run, and the main thread has been quiet for quietMs; false if that does not
+        /// happen within timeoutMs.</summary>
         public bool WaitIdle(int quietMs = 300, int timeoutMs = 20000)
         {
             var clock = Stopwatch.StartNew();
@@ -94,7 +99,7 @@ namespace GalteVio.Device
             {
                 MainThread.Invoke(() => { if (Root() is Page top) Platform.Current?.Attach(top); return 0; });
                 if (!MainThread.WaitIdle(quietMs, (int)Math.Max(1, timeoutMs - clock.ElapsedMilliseconds))) return false;
-                if (HttpWatch.Open == 0) return true;
+                if (HttpWatch.Open == 0 && TaskWatch.Open == 0) return true;
                 Thread.Sleep(20);
             }
             return false;
@@ -519,6 +524,29 @@ namespace GalteVio.Device
             }
             public void OnCompleted() { }
             public void OnError(Exception error) { }
+        }
+
+        /// <summary>Counts the tasks queued on the thread pool from the main thread, or from such a
+        /// task, that have not finished running (Task.Run work that has not yet sent its request),
+        /// through the task library's events.</summary>
+        sealed class TaskWatch : EventListener
+        {
+            static readonly ConcurrentDictionary<int, bool> running = new ConcurrentDictionary<int, bool>();
+            public static int Open => running.Count;
+
+            // Keywords: Tasks (0x2) for a task scheduled, TaskStops (0x40) for one completed.
+            protected override void OnEventSourceCreated(EventSource source)
+            {
+                if (source.Name == "System.Threading.Tasks.TplEventSource") EnableEvents(source, EventLevel.Informational, (EventKeywords)0x42);
+            }
+
+            // Payload: scheduler id, id of the task running where the event is raised, task id.
+            protected override void OnEventWritten(EventWrittenEventArgs e)
+            {
+                if (e.EventName == "TaskScheduled" && (int)e.Payload[0] == TaskScheduler.Default.Id && (MainThread.IsCurrent || running.ContainsKey((int)e.Payload[1])))
+                    running[(int)e.Payload[2]] = true;
+                else if (e.EventName == "TaskCompleted") running.TryRemove((int)e.Payload[2], out _);
+            }
         }
     }
 }
