@@ -683,6 +683,8 @@ namespace GalteVio.ViewModels.Account
             // Success assignment below reaches the main thread.
             Task.Run(() =>
             {
+                // The entries are gathered here and reach the bound List on the main thread below.
+                var List = new System.Collections.ObjectModel.ObservableCollection<MRoleGroupUser>();
                 MRoleGroupUser_RS Model = new MRoleGroupUser_RS();
                 if (request.Requests(ref Model, "/api/User/GetRoleUser",
                     new MRoleGroupUser_RQ
@@ -830,6 +832,7 @@ namespace GalteVio.ViewModels.Account
                 // shown in the Success state is therefore complete.
                 Device.BeginInvokeOnMainThread(() =>
                 {
+                    foreach (var entry in List) this.List.Add(entry);
                     MainState = LayoutState.Success;
                 });
             });
