@@ -77,7 +77,7 @@ namespace GalteVio.ViewModels.RFID
             // subscription would be missed.
             var hFRFIDResultPage = new HFRFIDResultPage(loc_How_To_Scan_Mifare_Tag.GetTranslate("HowToScanTruePointByNFC"), "");
             Xamarin.Forms.Application.Current.MainPage.Navigation.PushModalAsync(hFRFIDResultPage);
-            hFRFIDResultPage.ResultEvent += (s, e) =>
+            EventHandler<string> onResult = (s, e) =>
             {
                 // The sender doubles as the outcome flag: "Close" means the user quit without a
                 // tag, anything else means e carries the tag id.
@@ -93,6 +93,9 @@ namespace GalteVio.ViewModels.RFID
                     Xamarin.Forms.Application.Current.MainPage.Navigation.PopModalAsync();
                 }
             };
+            hFRFIDResultPage.ResultEvent += onResult;
+            // The scan page's back button and back key raise CloseEvent; it reaches the "Close" branch.
+            hFRFIDResultPage.CloseEvent += (s, e) => onResult("Close", null);
             ckeckLocation = DependencyService.Get<IDeviceLocation>();
             ActiveTruePoint = new AsyncCommand(ActivatedTruePointAction);
         }
