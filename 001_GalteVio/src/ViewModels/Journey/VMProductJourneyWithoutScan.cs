@@ -376,6 +376,8 @@ namespace GalteVio.ViewModels.Journey
                                     ThongTinNhaMayCheBien = returnWhat.Data.FirstOrDefault().ThongTinNhaMayCheBien;
                                     ThongTinSanPhamTruyXuat = returnWhat.Data.FirstOrDefault().ThongTinSanPhamTruyXuat;
                                     ThongtinGS1 = returnWhat.Data.FirstOrDefault().ThongTinGS1;
+                                    ProductName = ThongtinGS1?.TenSanPham;
+                                    ProductDescription = ThongTinSanPhamTruyXuat?.GioiThieuSanPham;
                                     ThongTinTrueData = returnWhat.Data.FirstOrDefault().ThongTinTrueData;
                                     ThongTinBaoHiem = returnWhat.Data.FirstOrDefault().ThongTinBaoHiem;
                                     // Type 2 entries get one web source per URLPath entry, at the

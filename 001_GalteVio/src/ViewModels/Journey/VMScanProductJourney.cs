@@ -418,6 +418,8 @@ namespace GalteVio.ViewModels.Journey
                                         ThongTinSanPhamTruyXuat = returnWhat.Data.FirstOrDefault().ThongTinSanPhamTruyXuat;
 
                                         ThongtinGS1 = returnWhat.Data.FirstOrDefault().ThongTinGS1;
+                                        ProductName = ThongtinGS1?.TenSanPham;
+                                        ProductDescription = ThongTinSanPhamTruyXuat?.GioiThieuSanPham;
 
                                         ThongTinTrueData = returnWhat.Data.FirstOrDefault().ThongTinTrueData;
 
