@@ -347,7 +347,7 @@ namespace GalteVio.Device
                 case XMap _: kind = "map"; line = ""; break;
                 case ListView _ when n.Name != null: kind = "list"; line = ""; break;
                 case ItemsView _ when n.Name != null: kind = "list"; line = ""; break;
-                case Image _ when n.Name != null: kind = "image"; line = ""; break;
+                case Image i when n.Name != null: kind = "image"; line = (i.Source as UriImageSource)?.Uri.ToString() ?? ""; break;
                 case View v when n.Name != null && (v.GestureRecognizers.OfType<TapGestureRecognizer>().Any() || TouchEffect.GetCommand(v) != null): kind = "tappable"; line = ""; break;
                 default: return;
             }

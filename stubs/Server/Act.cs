@@ -3,7 +3,7 @@ namespace GalteVio.Server;
 
 public static class Act
 {
-    static string FileUrl(Ctx c, string id) => c.Base + "/api/Media/File/" + id;
+    public static string FileUrl(Ctx c, string id) => c.Base + "/api/Media/File/" + id;
 
     static object Card(Ctx c, Card k) => new
     {

@@ -21,6 +21,20 @@ public static class Journeys
         return new Dictionary<string, string> { ["TenNhaUngDung"] = u?.FullName, ["DiaChi"] = u?.DiaChi, ["Email"] = u?.Email, ["SoDienThoai"] = u?.SoDienThoai, ["PathLogo"] = null };
     }
 
+    /// <summary>URLs of a product's pictures, served as uploads are.</summary>
+    static List<string> Pictures(Ctx c, Product p) => p?.HinhAnh.Select(id => Act.FileUrl(c, id)).ToList() ?? new();
+
+    /// <summary>A product's display rows, then its pictures as Type 1 rows under a Type 0 heading
+    /// (the app groups Type 1 rows after a Type 0 one).</summary>
+    static List<InfoItem> Rows(Ctx c, Product p)
+    {
+        var rows = new List<InfoItem>(p?.ThongTinHienThiThem ?? new());
+        var pictures = Pictures(c, p);
+        if (pictures.Count > 0) rows.Add(new InfoItem { Title = "Hình ảnh sản phẩm", Type = 0 });
+        rows.AddRange(pictures.Select(u => new InfoItem { Title = "Hình ảnh sản phẩm", Value = u, Type = 1 }));
+        return rows;
+    }
+
     static object Stage(Store st, Tag t, Event e, bool last)
     {
         var p = st.PointById(e.TruePointId);
@@ -61,16 +75,16 @@ public static class Journeys
             ThongTinHanhTrinh = events.Select((e, i) => Stage(st, t, e, i == events.Count - 1)).ToList(),
             ThongTinSanPhamTruyXuat = new
             {
-                GioiThieuCongTy = co?.GioiThieuCongTy, prod?.GioiThieuSanPham, prod?.NoiVeVungNguyenLieu, ListHinhAnh = new List<string>(),
+                GioiThieuCongTy = co?.GioiThieuCongTy, prod?.GioiThieuSanPham, prod?.NoiVeVungNguyenLieu, ListHinhAnh = Pictures(c, prod),
                 ListDoanPhim = new List<string>(), ThongTinLo = batch == null ? prod?.ThongTinLo : "Lô " + batch.Id[..8], prod?.HanSuDung
             },
             ThongTinNhaMayCheBien = factory is { ValueKind: System.Text.Json.JsonValueKind.Object } f ? (object)f : new { },
-            ThongTinSanPham = st.Products.Where(x => x.Owner == t.Owner && x.Id != t.ItemId).Select(x => new { TenSanPham = x.Ten, PathHinhAnh = (string)null }).ToList(),
+            ThongTinSanPham = st.Products.Where(x => x.Owner == t.Owner && x.Id != t.ItemId).Select(x => new { TenSanPham = x.Ten, PathHinhAnh = Pictures(c, x).FirstOrDefault() }).ToList(),
             ThongTinTrueData = new { GioiThieu = co?.GioiThieuTrueData },
             ThongTinSelneBex = new { GioiThieu = co?.GioiThieuSelneBex },
             ThongTinBaoHiem = new { GioiThieu = co?.GioiThieuBaoHiem },
             ThongTinVeChungToi = new { GioiThieu = co?.GioiThieuCongTy },
-            ThongTinHienThiThem = prod?.ThongTinHienThiThem ?? new List<InfoItem>(),
+            ThongTinHienThiThem = Rows(c, prod),
             IsDongGoi = t.Kind == "package",
             ThongTinDongGoiSanPham = t.Children.Select((ch, i) => new { STT = i + 1, RFID = ch, TenSanPham = st.TagOf(ch) is Tag k ? TagName(st, k) : null }).ToList()
         } });
@@ -92,7 +106,7 @@ public static class Journeys
         return Api.Ok("Data", new[] { new
         {
             TrangThaiHanhTrinh = state, TenSanPham = TagName(st, t), TrangThaiSanPham = t.Sold ? "Đã bán" : "Đang lưu thông",
-            GTIN = st.Products.FirstOrDefault(x => x.Id == t.ItemId)?.GTIN, EPC = t.Rfid, HinhAnhSanPham = (string)null, RFID = t.Rfid,
+            GTIN = st.Products.FirstOrDefault(x => x.Id == t.ItemId)?.GTIN, EPC = t.Rfid, HinhAnhSanPham = Pictures(c, st.Products.FirstOrDefault(x => x.Id == t.ItemId)).FirstOrDefault(), RFID = t.Rfid,
             ThongBao1 = state switch { 0 => "Sản phẩm đang lưu thông", 1 => "Lần đầu xem sau khi bán", _ => $"Đã được xem {seen} lần sau khi bán" },
             ThongBao2 = t.Sold ? "Bán ngày " + F(t.SoldAt) : (t.Insured ? "Sản phẩm có bảo hiểm" : "Sản phẩm không bảo hiểm") + (where == null ? "" : " - " + where),
             ThoiGianGhiDuLieu = F(last.Time), Lng = (decimal?)(decimal)last.Lng, Lat = (decimal?)(decimal)last.Lat,

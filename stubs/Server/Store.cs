@@ -34,6 +34,7 @@ public class Product
 {
     public string Id, Owner, Ten, GTIN, GioiThieuSanPham, NoiVeVungNguyenLieu, HanSuDung, ThongTinLo;
     public List<InfoItem> ThongTinHienThiThem = new();
+    public List<string> HinhAnh = new();   // ids of its pictures in Files
 }
 public class Material { public string Id, Owner, Ten; }
 public class Unit { public int id; public string ma, ten; public bool isNumber; }
@@ -100,7 +101,7 @@ public class Store
     public List<Batch> Batches = new();
     public List<Customer> Customers = new();
     public List<Card> Cards = new();
-    public Dictionary<string, StoredFile> Files = new();
+    public Dictionary<string, StoredFile> Files = new();   // uploads, and the seeded product pictures
     public List<View> Views = new();
 
     public static Store Load(string path) =>

@@ -110,23 +110,22 @@ namespace GalteVio.Tests
         }
 
         [Fact]
-        public void J8_FullJourneyOfARecordedAndImportedTagWithItsMaterialAndImage()
+        public void J8_FullJourneyOfARecordedAndImportedTagWithItsDescriptionMaterialAndPicture()
         {
-            var photo = new Uri(Jpeg("product")).AbsoluteUri;
-            var server = LaunchWithSeed(seed => seed["Products"][0]["ThongTinHienThiThem"].AsArray().Add(new JsonObject { ["Title"] = "Ảnh", ["Value"] = photo, ["Type"] = 1 }));
-            try
-            {
-                RecordAndImport();
-                var screen = f.Do("gps 10.77 106.7", "tap scanButton", "nfc 04A1B2C3", "tap Journey");
-                Assert.Contains("== modal ScanProductJourneyPage", screen);
-                Assert.True(screen.IndexOf("Xưởng A") < screen.IndexOf("Kho B"), screen);
-                Assert.Contains("label#lblTrangThai Latest: imported to warehouse", screen);
-                Assert.Contains("== popup ImagePreviewPopupPage", f.Do("tap @1"));
-                screen = f.Do("back", $"tap {Expand}", "tap Cà phê nhân 1");
-                Assert.Contains("== modal JourneyWithoutScanPage", screen);
-                Assert.Contains("Cà phê nhân", screen);
-            }
-            finally { server.StopAsync().Wait(); }
+            f.Launch();
+            RecordAndImport();
+            var screen = f.Do("gps 10.77 106.7", "tap scanButton", "nfc 04A1B2C3", "tap Journey");
+            Assert.Contains("== modal ScanProductJourneyPage", screen);
+            Assert.True(screen.IndexOf("Xưởng A") < screen.IndexOf("Kho B"), screen);
+            Assert.Contains("label#lblTrangThai Latest: imported to warehouse", screen);
+            Assert.Contains("alert: Mô tả | Cà phê Robusta rang mộc. [Đóng]", f.Do("tap btnDescription", "screen"));
+            // The seeded product picture, served as an upload is, opens in the preview.
+            var picture = Api + "/api/Media/File/hinhanh-101";
+            Assert.Contains($"image#@1 {picture}", screen);
+            Assert.Contains($"image#img {picture}", f.Do("answer Đóng", "tap @1"));
+            using (var http = new HttpClient()) Assert.Equal("image/png", http.GetAsync(picture).Result.Content.Headers.ContentType.MediaType);
+            screen = f.Do("back", $"tap {Expand}", "tap Cà phê nhân 1");
+            Assert.Contains("== modal JourneyWithoutScanPage\nbutton [Close]\nlabel Cà phê nhân\n", screen);
         }
 
         [Fact]
