@@ -35,7 +35,6 @@ namespace GalteVio.Device
     {
         readonly ConditionalWeakTable<ItemsView, Dictionary<object, View>> itemViews = new ConditionalWeakTable<ItemsView, Dictionary<object, View>>();
         static int hooked;
-        static TaskWatch taskWatch;
         int toastMark, uriMark, crashMark;
         string startedDir;
         object transitionMark;
@@ -63,7 +62,7 @@ namespace GalteVio.Device
                 DeviceState.Opened += uri => { lock (PhoneState.OpenedUris) PhoneState.OpenedUris.Add(uri); };
                 ToastExtensions.ToastShown += text => { lock (PhoneState.Toasts) PhoneState.Toasts.Add(text); };
                 DiagnosticListener.AllListeners.Subscribe(new HttpWatch());
-                taskWatch = new TaskWatch();
+                _ = new TaskWatch();   // listens until the process ends
             }
             var next = PhoneState.DataDir;
             if (PhoneState.Activities.Count > 0)

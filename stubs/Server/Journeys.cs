@@ -31,7 +31,7 @@ public static class Journeys
         var rows = new List<InfoItem>(p?.ThongTinHienThiThem ?? new());
         var pictures = Pictures(c, p);
         if (pictures.Count > 0) rows.Add(new InfoItem { Title = "Hình ảnh sản phẩm", Type = 0 });
-        rows.AddRange(pictures.Select(u => new InfoItem { Title = "Hình ảnh sản phẩm", Value = u, Type = 1 }));
+        rows.AddRange(pictures.Select(u => new InfoItem { Value = u, Type = 1 }));
         return rows;
     }
 
@@ -102,11 +102,12 @@ public static class Journeys
         if (t == null || last == null)
             return Api.Fail("Không tìm thấy dữ liệu hành trình", "Data", new[] { new { TrangThaiHanhTrinh = -1, RFID = id, EPC = id, IsDongGoi = false, SoLuongSanPhamDongGoi = 0 } }, 404);
         var state = !t.Sold ? 0 : seen == 0 ? 1 : 2;
+        var prod = st.Products.FirstOrDefault(x => x.Id == t.ItemId);
         var where = st.PointById(last.TruePointId)?.Name;
         return Api.Ok("Data", new[] { new
         {
             TrangThaiHanhTrinh = state, TenSanPham = TagName(st, t), TrangThaiSanPham = t.Sold ? "Đã bán" : "Đang lưu thông",
-            GTIN = st.Products.FirstOrDefault(x => x.Id == t.ItemId)?.GTIN, EPC = t.Rfid, HinhAnhSanPham = Pictures(c, st.Products.FirstOrDefault(x => x.Id == t.ItemId)).FirstOrDefault(), RFID = t.Rfid,
+            GTIN = prod?.GTIN, EPC = t.Rfid, HinhAnhSanPham = Pictures(c, prod).FirstOrDefault(), RFID = t.Rfid,
             ThongBao1 = state switch { 0 => "Sản phẩm đang lưu thông", 1 => "Lần đầu xem sau khi bán", _ => $"Đã được xem {seen} lần sau khi bán" },
             ThongBao2 = t.Sold ? "Bán ngày " + F(t.SoldAt) : (t.Insured ? "Sản phẩm có bảo hiểm" : "Sản phẩm không bảo hiểm") + (where == null ? "" : " - " + where),
             ThoiGianGhiDuLieu = F(last.Time), Lng = (decimal?)(decimal)last.Lng, Lat = (decimal?)(decimal)last.Lat,
