@@ -23,7 +23,7 @@ namespace BeldaNex
         /// the property up by name must use "PinExtent".
         /// </summary>
         public static readonly BindableProperty MapPinsProperty =
-            BindableProperty.Create("PinExtent", typeof(IList<PinExtent>), typeof(BindableMap), new List<PinExtent>());
+            BindableProperty.Create("PinExtent", typeof(IList<PinExtent>), typeof(BindableMap), null, defaultValueCreator: b => new List<PinExtent>());
 
         public Position MapPosition
         {
@@ -42,11 +42,12 @@ namespace BeldaNex
             });
 
         /// <summary>
-        /// The base implementation is not called here, so any base handling of property changes is
-        /// skipped.
+        /// The base implementation is called first, so base handling of property changes still
+        /// runs.
         /// </summary>
         protected override void OnPropertyChanged([CallerMemberName] string propertyName = null)
         {
+            base.OnPropertyChanged(propertyName);
             // Pins and region are applied once a renderer is attached, because map regions set
             // before that may not take effect.
             if (propertyName == "Renderer")
