@@ -88,10 +88,10 @@ namespace GalteVio.Enums
 
             /// <summary>
             /// T shares the value 1 with SignInChanged, so Enum.GetName for 1 may return either
-            /// name and GetEnumDescription can yield "SignInChanged" or an empty string; give any
+            /// name, so T carries the same description and GetEnumDescription yields "SignInChanged"; give any
             /// new member a distinct value.
             /// </summary>
-            [DescriptionAttribute("")]
+            [DescriptionAttribute("SignInChanged")]
             T = 1,
 
         }
@@ -204,10 +204,10 @@ namespace GalteVio.Enums
             [DescriptionAttribute("api/stick/clear-data-selnebex-tag")]
             api_clear_data_selnebex_tag = 6,
             /// <summary>
-            /// T shares the value 2 with api_get_detail_schedule, so GetEnumDescription for 2 may
-            /// return the route or an empty string.
+            /// T shares the value 2 with api_get_detail_schedule, so it carries the same route and
+            /// GetEnumDescription for 2 returns that route.
             /// </summary>
-            [DescriptionAttribute("")]
+            [DescriptionAttribute("api/product-stick/get-detail-schedule")]
             T = 2,
         }
         #endregion
