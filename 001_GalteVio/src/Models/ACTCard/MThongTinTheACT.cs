@@ -50,11 +50,11 @@ namespace GalteVio.Models.ACTCard
             {
                 switch (TrangThaiThe)
                 {
-                    // Every read in state -1 flips both IsContent and IsNoContent, so the result
-                    // depends on how many times the binding reads it.
+                    // Every read in state -1 sets IsContent off and IsNoContent on, whatever the
+                    // number of reads.
                     case -1:
-                        IsContent = !IsContent;
-                        IsNoContent = !IsNoContent;
+                        IsContent = false;
+                        IsNoContent = true;
                         return ImageSource.FromResource("GalteVio.Resources.Images.khonghangtrinh.png", typeof(EmbeddedImageResourceMarkup).GetTypeInfo().Assembly);
                     case 0:
                         return ImageSource.FromResource("GalteVio.Resources.Images.dangluuthong.png", typeof(EmbeddedImageResourceMarkup).GetTypeInfo().Assembly);
