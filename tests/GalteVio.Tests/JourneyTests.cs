@@ -195,7 +195,7 @@ namespace GalteVio.Tests
         }
 
         [Fact]
-        public void JourneyRules_StatesBySaleAndViews_SoldStatus_UnknownTagOrCode()
+        public void JourneyRules_StatesBySaleAndViews_SoldStatus_UnknownTagOrCode_ExtraRowsBeforeAHeading()
         {
             f.Launch();
             RecordAndImport();
@@ -208,6 +208,14 @@ namespace GalteVio.Tests
             Assert.StartsWith("== ProductJourneyMainPage", screen);
             Assert.DoesNotContain("[View map]", screen);
             Assert.Contains("qr-scanner#scanView scanning", f.Do("tap IconChanged", "qr NOT-A-TAG"));
+            // a product's extra rows may open with a grouped type before any heading
+            var server = LaunchWithSeed(seed => seed["Products"][0]["ThongTinHienThiThem"] = JsonNode.Parse("[{\"Value\":\"<p>Nơi khô ráo</p>\",\"Type\":2}]"));
+            try
+            {
+                RecordAndImport();
+                Assert.Contains("label#lblTrangThai Latest: imported to warehouse", f.Do("gps 10.77 106.7", "tap scanButton", "nfc 04A1B2C3", "tap Journey"));
+            }
+            finally { server.StopAsync().Wait(); }
         }
 
         [Fact]

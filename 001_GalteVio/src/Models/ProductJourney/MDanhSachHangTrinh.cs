@@ -49,11 +49,11 @@ namespace GalteVio.Models.ProductJourney
                 // A null list leaves the previous ThongTinHienThiThemView in place.
                 if (value != null)
                 {
-                    // One open-group flag and one index per type. The flags start false, so a new
-                    // group opens only after a Type 0 item.
-                    bool isPath_0_News = false;
-                    bool isPath_3_News = false;
-                    bool isPath_3_News_v2 = false;
+                    // One open-group flag and one index per type. The flags start true, so the first
+                    // item of each type opens a group, and each Type 0 item reopens grouping.
+                    bool isPath_0_News = true;
+                    bool isPath_3_News = true;
+                    bool isPath_3_News_v2 = true;
                     int Path_0_Index = 0;
                     int Path_3_Index = 0;
                     int Path_3_Index_v2 = 0;
