@@ -146,7 +146,8 @@ namespace GalteVio.Tests
             f.Do("tap BvMore", "tap Issue ACT card", "type txtMaCV 5678", "type txtHoDem Lê", "type txtTen Bình", "type txtCMND 079000111222",
                 "type txtPhone 0909000111", "type txtEmail binh@example.com", "tap btnNext");
             for (var i = 0; i < 2; i++) f.Do($"photo {Jpeg("card" + i)}", "tap btnTakePhoto", "tap @1");
-            var screen = f.Do("tap btnNext", "nfc 04CA0002", "tap Yes");
+            // a second read before the answer asks nothing more: one question, one card
+            var screen = f.Do("tap btnNext", "nfc 04CA0002", "nfc 04CA0002", "tap Yes");
             Assert.Contains("The ACT card was issued successfully.", screen);
             screen = f.Do("tap Close");
             Assert.True(screen.StartsWith("== ACTCardProvidingStep1Page"), screen);

@@ -537,13 +537,16 @@ namespace GalteVio.ViewModels.ACTCard
         /// <summary>
         /// Handles a tag ID delivered through MessagingCenter on the ACTCardProviding key. It
         /// stores the ID as hex, then asks for confirmation before uploading the photos and
-        /// submitting the record. Only one submit is wanted per scan, so the confirm step
-        /// unsubscribes first, and each failure path calls StartNFC to subscribe again.
+        /// submitting the record. Only one submit is wanted per scan, so the handler
+        /// unsubscribes before asking; closing the question subscribes again through StartNFC, and
+        /// confirming unsubscribes once more before the upload, whose failure paths call StartNFC.
         /// </summary>
         private async void RequestRFIDTag(byte[] stickID)
         {
             var hexString = stickID.ByteArrayToHexString();
             RFIDTag = hexString;
+
+            Xamarin.Forms.MessagingCenter.Instance.Unsubscribe<byte[]>(this, EnumList.KeyValue.ACTCardProviding.GetDescription());
 
             await Device.InvokeOnMainThreadAsync(() =>
             {
@@ -640,7 +643,7 @@ namespace GalteVio.ViewModels.ACTCard
                             ExtensionMethods.RemoveRgPopup(busyPopup);
                         });
                     });
-                }, null);
+                }, null).Disappearing += (sender, e) => StartNFC();
             });
 
             // On iOS the scan button is shown again after every read. This runs right after the
