@@ -91,6 +91,8 @@ namespace GalteVio.ViewModels.Account
         {
             BusyPopupPage busyPopup = new BusyPopupPage();
             await busyPopup.PushOneRgPopup(true);
+            try
+            {
             await Task.Run(async () => {
                 var list = new InfoUser_QP();
                 if (request.Requests<InfoUser_QP, InfoUser_RQRl>(ref list, ApiListLowLevelUser, new InfoUser_RQRl { GuidUser = Application.Current.Properties["Id"]?.ToString() })
@@ -111,7 +113,12 @@ namespace GalteVio.ViewModels.Account
                     });
                 }
             });
-            await busyPopup.RemoveRgPopup(true);
+            }
+            catch { }
+            finally
+            {
+                await busyPopup.RemoveRgPopup(true);
+            }
         }
 
         public void SearchKey(string key)
