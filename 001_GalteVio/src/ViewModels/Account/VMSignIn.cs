@@ -146,7 +146,7 @@ namespace GalteVio.ViewModels.Account
 
                             // Walks the navigation stack and asks each MainPage's VMHome to update
                             // its sign-out visibility, so the home screen reflects the new state.
-                            _ = Task.Run(delegate
+                            Device.BeginInvokeOnMainThread(delegate
                             {
                                 #region  Realtime IsVisible Thoat
 
