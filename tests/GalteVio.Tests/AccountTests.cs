@@ -70,7 +70,10 @@ namespace GalteVio.Tests
         public void ProvinceDistrictAndWardAreChosenInTurn()
         {
             f.Launch();
+            // district and ward wait for the province
             f.Do("tap BvMore", "tap btnSignUp", "tap btnCollaborator");
+            Assert.DoesNotContain("crash:", f.Do("tap btnDistrict"));
+            Assert.DoesNotContain("crash:", f.Do("tap btnWard"));
             Assert.Contains("* TP. Hồ Chí Minh", f.Do("tap btnCity"));
             var screen = f.Do("tap Đắk Lắk", "tap btnDistrict");
             Assert.Contains("* TP. Buôn Ma Thuột", screen);

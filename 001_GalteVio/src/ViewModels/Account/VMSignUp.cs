@@ -461,8 +461,11 @@ namespace GalteVio.ViewModels.Account
 
 
 
-            // If the province popup was never opened, popupDistrict is still null when it is
-            // pushed here.
+            // If the province popup was never opened, popupDistrict is still null and nothing is
+            // pushed.
+            if (popupDistrict == null)
+                return;
+
             await ExtensionMethods.PushOneRgPopup(popupDistrict, true);
 
 
@@ -490,6 +493,9 @@ namespace GalteVio.ViewModels.Account
             }
 
 
+
+            if (popupWard == null)
+                return;
 
             await ExtensionMethods.PushOneRgPopup(popupWard, true);
         }
