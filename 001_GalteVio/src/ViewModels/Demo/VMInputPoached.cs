@@ -301,12 +301,12 @@ namespace GalteVio.ViewModels.Demo
                                     var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
                                     // On a mock location Lat and Lng keep their previous values,
                                     // which start at 0.
-                                    if (!location.IsFromMockProvider)
+                                    if (location != null && !location.IsFromMockProvider)
                                     {
                                         this.Lat = location.Latitude;
                                         this.Lng = location.Longitude;
                                     }
-                                    else
+                                    else if (location != null)
                                     {
                                         await Device.InvokeOnMainThreadAsync(async () =>
                                         {
@@ -343,12 +343,12 @@ namespace GalteVio.ViewModels.Demo
                             await Task.Run(async () =>
                             {
                                 var location = await Geolocation.GetLocationAsync(new GeolocationRequest(GeolocationAccuracy.Medium));
-                                if (!location.IsFromMockProvider)
+                                if (location != null && !location.IsFromMockProvider)
                                 {
                                     this.Lat = location.Latitude;
                                     this.Lng = location.Longitude;
                                 }
-                                else
+                                else if (location != null)
                                 {
                                     await Device.InvokeOnMainThreadAsync(async () =>
                                     {
@@ -418,12 +418,19 @@ namespace GalteVio.ViewModels.Demo
                 }
                 else
                 {
-                    await PopupNavigation.Instance.RemovePageAsync(busyPage, true);
+                    if (PopupNavigation.Instance.PopupStack.Contains(busyPage))
+                        await PopupNavigation.Instance.RemovePageAsync(busyPage, true);
                     await Application.Current.MainPage.DisplayAlert("Thông báo", "Không có RFID để thực thi!", "Đóng");
                 }
             }
             catch
             {
+                await Device.InvokeOnMainThreadAsync(async () =>
+                {
+                    if (PopupNavigation.Instance.PopupStack.Contains(busyPage))
+                        await PopupNavigation.Instance.RemovePageAsync(busyPage, true);
+                    await Application.Current.MainPage.DisplayAlert("Thông báo", GateID.gate_name + " Thất bại!", "Đóng");
+                });
             }
         }
         void ClosePageActive()
