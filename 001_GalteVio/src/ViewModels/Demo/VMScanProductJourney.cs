@@ -219,7 +219,7 @@ namespace GalteVio.ViewModels.Demo
         /// </summary>
         private void StopShowingAction()
         {
-            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceived");
+            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceivedDemo");
             StopShowing?.Invoke(this, EventArgs.Empty);
             ShowScanStageBarCode = false;
 
