@@ -309,7 +309,7 @@ namespace GalteVio.ViewModels.Home
             }
             else
             {
-                ManagerAccountPage _managerAccountPage = new ManagerAccountPage(null, int.Parse(Application.Current.Properties["ForType"]?.ToString()));
+                ManagerAccountPage _managerAccountPage = new ManagerAccountPage(null, int.Parse(forType));
                 Device.InvokeOnMainThreadAsync(() =>
                 {
                     TransitionNavigationPageExtension.Transition(_managerAccountPage, Application.Current.MainPage as TransitionNavigationPage, transitionType);
