@@ -318,6 +318,8 @@ namespace GalteVio.ViewModels.Journey
                                 // and the UI work below runs later on the main thread.
                                 Device.InvokeOnMainThreadAsync(() =>
                                 {
+                                    try
+                                    {
                                     //Hanh Trinh
                                     if (returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh.Count > 0)
                                     {
@@ -444,7 +446,11 @@ namespace GalteVio.ViewModels.Journey
                                     ColorTitle = Color.FromHex("#ed2226");
                                     // The busy popup is removed last, after all bindings are set,
                                     // so the page is filled before it becomes visible.
-                                    busyPopup.RemoveRgPopup();
+                                    }
+                                    finally
+                                    {
+                                        busyPopup.RemoveRgPopup();
+                                    }
                                 });
                             }
                             else
