@@ -350,7 +350,7 @@ namespace GalteVio.ViewModels.Journey
 
                                         // Only the first data item is used. Any further items in
                                         // Data are ignored.
-                                        if (returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh.Count > 0)
+                                        if (returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh?.Count > 0)
                                         {
                                             bool isHandleMaterial = false;
                                             // Every stop is added to ScheduleItemsSource in server
@@ -367,7 +367,7 @@ namespace GalteVio.ViewModels.Journey
                                                     if (mDanhSachHangTrinh.Role == 25)
                                                     {
                                                         isHandleMaterial = true;
-                                                        if (returnWhat.Data.FirstOrDefault().ThongTinNguyenLieu.Count > 0)
+                                                        if (returnWhat.Data.FirstOrDefault().ThongTinNguyenLieu?.Count > 0)
                                                         {
                                                             mDanhSachHangTrinh.DanhSachNguyenLieu = new ObservableCollection<MThongTinNguyenLieuHanhTrinh>();
                                                             foreach (MThongTinNguyenLieu mThongTinNguyenLieu in returnWhat.Data.FirstOrDefault().ThongTinNguyenLieu)
@@ -401,7 +401,7 @@ namespace GalteVio.ViewModels.Journey
 
 
                                         //Sản phẩm liên quan
-                                        ShowSanPhamLienQuan = returnWhat.Data.FirstOrDefault().ThongTinSanPham.Count > 0;
+                                        ShowSanPhamLienQuan = returnWhat.Data.FirstOrDefault().ThongTinSanPham?.Count > 0;
                                         if (ShowSanPhamLienQuan == true)
                                         {
                                             foreach (var mSanPham in returnWhat.Data.FirstOrDefault().ThongTinSanPham)
@@ -430,7 +430,7 @@ namespace GalteVio.ViewModels.Journey
                                         // WebView source. Text that ContainHTML reports as HTML is
                                         // rendered inline, and anything else is loaded as a URL.
                                         // The order of URLPathViewSource matches URLPath.
-                                        foreach (MThongTinHienThiThem mThongTinHienThiThem in returnWhat.Data.FirstOrDefault().ThongTinHienThiThemView)
+                                        foreach (MThongTinHienThiThem mThongTinHienThiThem in returnWhat.Data.FirstOrDefault().ThongTinHienThiThemView ?? Enumerable.Empty<MThongTinHienThiThem>())
                                         {
                                             if (mThongTinHienThiThem.Type == 2)
                                             {
@@ -459,7 +459,7 @@ namespace GalteVio.ViewModels.Journey
                                         // it.
                                         ThongTinHienThiThem = returnWhat.Data.FirstOrDefault().ThongTinHienThiThemView;
 
-                                        // The packaging list is checked for null here, unlike the
+                                        // The packaging list is checked for null here, like the
                                         // other lists read from the same data item.
                                         if (returnWhat.Data.FirstOrDefault().ThongTinDongGoiSanPham != null && returnWhat.Data.FirstOrDefault().ThongTinDongGoiSanPham.Count > 0)
                                         {
@@ -495,7 +495,7 @@ namespace GalteVio.ViewModels.Journey
                                             // tested. With an empty journey, the ?. chain yields
                                             // null and the text is the translated message followed
                                             // by a single space.
-                                            TrangThai = (returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh.Count <= 0 || returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh.LastOrDefault().isXuatBan == false) ? (App.translateMarkup.GetTranslate("DidMessage") + " " + ScheduleItemsSource.LastOrDefault()?.Title?.ToLower()) : App.translateMarkup.GetTranslate("SoldMessage");
+                                            TrangThai = ((returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh?.Count ?? 0) <= 0 || returnWhat.Data.FirstOrDefault().ThongTinHanhTrinh.LastOrDefault().isXuatBan == false) ? (App.translateMarkup.GetTranslate("DidMessage") + " " + ScheduleItemsSource.LastOrDefault()?.Title?.ToLower()) : App.translateMarkup.GetTranslate("SoldMessage");
                                         }
 
                                         ShowResult = true;
