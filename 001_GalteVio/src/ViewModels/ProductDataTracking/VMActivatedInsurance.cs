@@ -152,7 +152,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
         /// </summary>
         private async void ConfirmAction()
         {
-            BusyPopupPage busyPopup;
+            BusyPopupPage busyPopup = null;
             try
             {
                 var resultPosition = await CommonMethods.GetPosition(true);
@@ -234,9 +234,11 @@ namespace GalteVio.ViewModels.ProductDataTracking
                 }
 
             }
-            catch
+            catch (Exception ex)
             {
-
+                if (busyPopup != null)
+                    await busyPopup.RemoveRgPopup(true);
+                await Application.Current.MainPage.DisplayAlert(App.translateMarkup.GetTranslate("MessageBoxNotification"), ex.Message, App.translateMarkup.GetTranslate("CloseButton"));
             }
         }
 
