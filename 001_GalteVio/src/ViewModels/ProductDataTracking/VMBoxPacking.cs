@@ -240,7 +240,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                 new CustomAlerPopPopup(App.translateMarkup.GetTranslate("MessageBoxWarning"), App.translateMarkup.GetTranslate("EmptyChildTagMessage"), App.translateMarkup.GetTranslate("CloseButton"), () => { return; }, 14);
                 return;
             }
-            else if (ListTag.Count != int.Parse(ContentQuantity))
+            else if (!int.TryParse(ContentQuantity, out int quantity) || ListTag.Count != quantity)
             {
                 new CustomAlerPopPopup(App.translateMarkup.GetTranslate("MessageBoxWarning"), App.translateMarkup.GetTranslate("NotEqualChildTagQuantityMessage"), App.translateMarkup.GetTranslate("CloseButton"), () => { return; }, 14);
                 return;
@@ -604,7 +604,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                 ListNameOrigin.Add(item);
                             }
                         }
-                        ListName = Model.Data;
+                        Device.BeginInvokeOnMainThread(() => ListName = Model.Data);
                     }
                 }
             });
@@ -621,8 +621,8 @@ namespace GalteVio.ViewModels.ProductDataTracking
             //search
             if (ListNameOrigin != null)
             {
-                var foundItems = ListNameOrigin.FindAll(m => m.Ten.ToLower().Contains(searchValue));
-                ListName.Clear();
+                var foundItems = ListNameOrigin.FindAll(m => m.Ten.IsNullOrEmptyThen("").ToLower().Contains(searchValue));
+                ListName = new List<MBoxName>();
                 if (foundItems != null && foundItems.Count > 0)
                 {
                     ListName = foundItems;
