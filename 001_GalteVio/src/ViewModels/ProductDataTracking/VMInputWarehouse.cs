@@ -115,6 +115,8 @@ namespace GalteVio.ViewModels.ProductDataTracking
                 {
                     await ExtensionMethods.PushOneRgPopup(busyPopup);
 
+                    try
+                    {
                     await Task.Run(() =>
                     {
                         var Model = new MBase();
@@ -184,6 +186,17 @@ namespace GalteVio.ViewModels.ProductDataTracking
                             }
                         });
                     });
+                    }
+                    catch (Exception ex)
+                    {
+                        await ExtensionMethods.RemoveRgPopup(busyPopup);
+
+                        await App.Current.MainPage.DisplayAlert(
+                            App.translateMarkup.GetTranslate("MessageBoxNotification"),
+                            ex.Message,
+                            App.translateMarkup.GetTranslate("CloseButton")
+                        );
+                    }
                 }
                 else
                 {
