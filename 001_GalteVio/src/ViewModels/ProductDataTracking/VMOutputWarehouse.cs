@@ -103,13 +103,13 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                 // A TruePoint choice sets _isXuatBan. If it has no name, the
                                 // translated receiver label is shown instead.
                                 _isXuatBan = true; //Xuat ban
-                                Customer.ID = e.ID;
+                                Customer = new MCustomer { ID = e.ID };
                                 NameItemSelect = string.IsNullOrEmpty(e.HoTen) ? App.translateMarkup.GetTranslate("CustomerReceiver") : e.HoTen;
                                 break;
                             // A listed customer clears _isXuatBan and shows the customer name.
                             case SelectCustomerPopup.ItemSelected.Customer:
                                 _isXuatBan = false; //khong xuat ban
-                                Customer.ID = e.ID;
+                                Customer = new MCustomer { ID = e.ID };
                                 NameItemSelect = e.HoTen;
                                 break;
                             // The new customer path sets Customer and _isXuatBan later, in
@@ -439,7 +439,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             }
             catch (Exception ex)
             {
-                Console.WriteLine(ex.InnerException.ToString());
+                Console.WriteLine((ex.InnerException ?? ex).ToString());
             }
             // This also runs after a caught exception, so the visibility flags always follow the
             // list.
