@@ -237,7 +237,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
             var busyPopup = new GalteVio.Views.PopupView.BusyPopupPage();
             await busyPopup.PushOneRgPopup(true);
 
-            await System.Threading.Tasks.Task.Run(() =>
+            await System.Threading.Tasks.Task.Run(async () =>
             {
                 var forManager = App.Current.Properties["ForManager"]?.ToString();
                 var GuidUser = App.Current.Properties["Id"]?.ToString();
@@ -251,6 +251,8 @@ namespace GalteVio.ViewModels.ProductDataTracking
                     forManagerUser = forManager                  
                 });
 
+                await Device.InvokeOnMainThreadAsync(() =>
+                {
                 if (rs && Model.isSuccess)
                 {
                     // The page unlocks only when both the transport result and the server's
@@ -266,6 +268,7 @@ namespace GalteVio.ViewModels.ProductDataTracking
                     ShowMessage = true;
                     SystemMessage = Model.message;
                 }
+                });
             });
 
             await busyPopup.RemoveRgPopup(true);
