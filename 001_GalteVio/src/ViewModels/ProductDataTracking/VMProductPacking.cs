@@ -749,9 +749,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                         valueTag.Add(item.StickID);
                     }
 
-                    // Role 25 is sent as is for unit packing; IdProductUnit.Value throws if any
-                    // extra detail has no unit.
-                    bool rs = request.RequestHanhTrinh(ref Model, ApiUnitPacking, 
+                    // Role 25 is sent as is for unit packing; if any extra detail has no unit,
+                    // nothing is sent and the busy popup is removed.
+                    bool rs;
+                    try
+                    {
+                    rs = request.RequestHanhTrinh(ref Model, ApiUnitPacking, 
                         new MWarehouseTrackingData_RQ() { 
                             lat = Lat, lng = Lng, 
                             Role = 25, 
@@ -766,6 +769,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                 GiaTri = m.Value
                             })
                         });
+                    }
+                    catch
+                    {
+                        Device.BeginInvokeOnMainThread(async () => await ExtensionMethods.RemoveRgPopup(busyPopup, true));
+                        return;
+                    }
                     // The popup and the list are bound to the UI, so the results are handled on
                     // the main thread.
                     Device.BeginInvokeOnMainThread(async () =>
