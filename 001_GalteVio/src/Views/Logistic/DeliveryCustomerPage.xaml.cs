@@ -297,6 +297,7 @@ namespace GalteVio.Views.Logistic
                     }
                 };
 
+                Grid.SetColumn(productListGrid.Children[1], 1);
                 return productListGrid;
             });
 
