@@ -139,10 +139,12 @@ namespace GalteVio.Views
             // shown and the page stays usable.
             if (null != appConfigModel && !string.IsNullOrEmpty(appConfigModel.AppUpdateStatus) && Enum.TryParse(appConfigModel.AppUpdateStatus, out UpdateStatusEnums statusUpdate))
             {
-                // Throws if the latest version is missing or not an integer once a valid status
-                // has been parsed; the exception escapes the un-awaited init and the busy popup is
-                // never removed.
-                int serverVersion = int.Parse(appConfigModel.AppUpdateLatestVersion);
+                // A missing or non-integer latest version shows no dialog and the page stays
+                // usable.
+                if (!int.TryParse(appConfigModel.AppUpdateLatestVersion, out int serverVersion))
+                {
+                    return;
+                }
                 await Task.Delay(100);
                 string updateInfo = appConfigModel.AppUpdateLatestVersionInfo;
                 await Device.InvokeOnMainThreadAsync(async () =>
