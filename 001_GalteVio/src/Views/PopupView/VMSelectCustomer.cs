@@ -254,7 +254,7 @@ namespace GalteVio.Views.PopupView
         /// <summary>
         /// Filters both lists on each SearchText change. Matching is a case-insensitive substring
         /// test, so an empty search matches every item and refills both lists in full. The point
-        /// list matches on Ten only, which is not null-guarded the way the customer fields are.
+        /// list matches on Ten only, which is null-guarded the way the customer fields are.
         /// </summary>
         void Search(string searchValue)
         {
@@ -262,7 +262,7 @@ namespace GalteVio.Views.PopupView
             // Filtering always runs against the Origin lists, never the shown collections, so
             // narrowing then widening the search brings back items hidden by an earlier search.
             List<MInfoDanhMuc> listTruePointHeThongFind
-                = TruePointHeThongListOrigin.FindAll((MInfoDanhMuc m) => m.Ten.ToLower().Contains(searchValue));
+                = TruePointHeThongListOrigin.FindAll((MInfoDanhMuc m) => m.Ten.IsNullOrEmptyThen("").ToLower().Contains(searchValue));
             List<MCustomer> listCustomerFind
                 = CustomerListOrigin.FindAll((MCustomer m) =>
                     m.HoTen.IsNullOrEmptyThen("").ToLower().Contains(searchValue)
