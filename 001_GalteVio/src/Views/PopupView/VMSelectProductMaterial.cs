@@ -283,9 +283,9 @@ namespace GalteVio.Views.PopupView
                 {
                     IdProductAddition = info.id,
                     NameProductAddition = info.ten,
-                    IdProductUnit = info.DanhSachDonVi?.FirstOrDefault().id,
-                    NameProductUnit = info.DanhSachDonVi?.FirstOrDefault().ma,
-                    IsNumber = info.DanhSachDonVi?.FirstOrDefault().isNumber ?? false,
+                    IdProductUnit = info.DanhSachDonVi?.FirstOrDefault()?.id,
+                    NameProductUnit = info.DanhSachDonVi?.FirstOrDefault()?.ma,
+                    IsNumber = info.DanhSachDonVi?.FirstOrDefault()?.isNumber ?? false,
                     Value = ""
                 });
 
@@ -397,8 +397,8 @@ namespace GalteVio.Views.PopupView
             // Filtering always starts from the original lists passed to the constructor, not from
             // the currently shown collections. Narrowing and then widening the search therefore
             // brings items back.
-            var products = ProductsOrigin.FindAll(m => m.Ten.ToLower().Contains(searchValue));
-            var materials = MaterialsOrigin.FindAll(m => m.Ten.ToLower().Contains(searchValue));
+            var products = ProductsOrigin.FindAll(m => m.Ten.IsNullOrEmptyThen("").ToLower().Contains(searchValue));
+            var materials = MaterialsOrigin.FindAll(m => m.Ten.IsNullOrEmptyThen("").ToLower().Contains(searchValue));
 
             // The bound collections are cleared and refilled rather than replaced, so the views
             // keep the same collection instances.
