@@ -59,7 +59,7 @@ namespace Xamarin.CommunityToolkit.Behaviors
         public uint Duration { get => (uint)GetValue(DurationProperty); set => SetValue(DurationProperty, value); }
         public Easing Easing { get => (Easing)GetValue(EasingProperty); set => SetValue(EasingProperty, value); }
 
-        internal async Task Animate(VisualElement view)
+        public async Task Animate(VisualElement view)
         {
             await view.ScaleTo(Scale, Duration / 2, Easing);
             await view.ScaleTo(1, Duration / 2, Easing);

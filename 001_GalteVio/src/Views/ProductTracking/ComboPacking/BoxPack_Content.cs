@@ -63,16 +63,17 @@ namespace GalteVio.Views.ProductTracking.ComboPacking {
                     VerticalOptions = LayoutOptions.Center
                 };
                 stickLabel.SetBinding(Label.TextProperty, "StickID");
-                // "PropertyChanged" fires on any property change of the label, including every
-                // StickID rebind, so the scale animation can replay.
-                stickLabel.Behaviors.Add(new AnimationBehavior {
-                    EventName = "PropertyChanged",
-                    AnimationType = new ScaleAnimation {
-                        Scale = 2,
-                        Easing = Easing.SinInOut,
-                        Duration = 300
-                    }
-                });
+                // The scale animation replays only when the label's Text changes, such as on
+                // every StickID rebind.
+                var stickAnimation = new ScaleAnimation {
+                    Scale = 2,
+                    Easing = Easing.SinInOut,
+                    Duration = 300
+                };
+                stickLabel.PropertyChanged += async (sender, e) => {
+                    if (e.PropertyName == Label.TextProperty.PropertyName)
+                        await stickAnimation.Animate(stickLabel);
+                };
                 grid.Children.Add(stickLabel, 1, 0);
 
                 var statusLabel = new Label {
