@@ -103,8 +103,11 @@ namespace GalteVio.Views.RFIDResult
 
         private void scanView_OnScanResult(ZXing.Result result)
         {
-            ResultEvent?.Invoke(this, result.Text);
-            Navigation.PopModalAsync();
+            Device.BeginInvokeOnMainThread(() =>
+            {
+                ResultEvent?.Invoke(this, result.Text);
+                Navigation.PopModalAsync();
+            });
         }
 
         private void btnCallEnter_Clicked(object sender, EventArgs e)
