@@ -28,7 +28,7 @@ namespace GalteVio.Views.Logistic
 
         private void btnNavBarBack_Clicked(object sender, EventArgs e)
         {
-            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceived_ExportLogistic");
+            MessagingCenter.Instance.Unsubscribe<byte[]>(BindingContext, "NFCMessageReceived_ExportLogistic");
             Task.Run(() =>
             {
                 NFCForms.CrossNFC.Current.StopListening();
@@ -39,7 +39,7 @@ namespace GalteVio.Views.Logistic
         {
             // Same teardown as the nav-bar back button, for the hardware back key. The message
             // name belongs to this page alone.
-            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceived_ExportLogistic");
+            MessagingCenter.Instance.Unsubscribe<byte[]>(BindingContext, "NFCMessageReceived_ExportLogistic");
             Task.Run(() =>
             {
                 NFCForms.CrossNFC.Current.StopListening();

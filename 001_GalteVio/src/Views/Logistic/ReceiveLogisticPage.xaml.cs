@@ -30,7 +30,7 @@ namespace GalteVio.Views.Logistic
 
         private void btnNavBarBack_Clicked(object sender, EventArgs e)
         {
-            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceived_ReceiveLogistic");
+            MessagingCenter.Instance.Unsubscribe<byte[]>(BindingContext, "NFCMessageReceived_ReceiveLogistic");
             _ = Task.Run(() =>
             {
                 CrossNFC.Current.StopListening();
@@ -44,7 +44,7 @@ namespace GalteVio.Views.Logistic
         /// </summary>
         protected override bool OnBackButtonPressed()
         {
-            MessagingCenter.Instance.Unsubscribe<byte[]>(this, "NFCMessageReceived_ReceiveLogistic");
+            MessagingCenter.Instance.Unsubscribe<byte[]>(BindingContext, "NFCMessageReceived_ReceiveLogistic");
             _ = Task.Run(() =>
             {
                 CrossNFC.Current.StopListening();

@@ -43,7 +43,7 @@ namespace GalteVio.Views.RFIDResult
         {
             // Only the message subscription is dropped here; NFC listening started in OnAppearing
             // is not stopped.
-            MessagingCenter.Unsubscribe<byte[]>(this, "MuitlRFIDResult");
+            MessagingCenter.Unsubscribe<byte[]>(mMuitlRFIDResult, "MuitlRFIDResult");
             base.OnDisappearing();
         }
 
