@@ -75,11 +75,12 @@ namespace GalteVio.Droid.CustomControls
             marker.SetTitle(pin.Label);
             marker.SetSnippet(pin.Address);
 
-            // Every marker takes its icon from the first pin extent, not the pin being created.
+            // Each marker takes its icon from its own pin extent (BindableMap adds the extents as its pins).
             // Without a LinkFile, the bundled pin drawable is used.
-            if (pinextents != null && !String.IsNullOrEmpty(pinextents[0].LinkFile))
+            var extent = pin as PinExtent;
+            if (extent != null && !String.IsNullOrEmpty(extent.LinkFile))
             {
-                marker.SetIcon(Android.Gms.Maps.Model.BitmapDescriptorFactory.FromPath(pinextents[0].LinkFile));
+                marker.SetIcon(Android.Gms.Maps.Model.BitmapDescriptorFactory.FromPath(extent.LinkFile));
             }
             else
             {
