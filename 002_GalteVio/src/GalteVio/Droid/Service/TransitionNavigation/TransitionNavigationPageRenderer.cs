@@ -26,8 +26,8 @@ namespace GalteVio.Droid.Service.TransitionNavigation
     public class TransitionNavigationPageRenderer : NavigationPageRenderer
     {
         /// <summary>
-        /// Changes only when the TransitionType property raises a change. Until then no custom
-        /// animation is applied.
+        /// Read from the page before each transition and whenever the TransitionType property
+        /// raises a change.
         /// </summary>
         private TransitionType _transitionType = default;
         public TransitionNavigationPageRenderer(Context context) : base(context)
@@ -51,6 +51,7 @@ namespace GalteVio.Droid.Service.TransitionNavigation
         /// </summary>
         protected override void SetupPageTransition(FragmentTransaction transaction, bool isPush)
         {
+            UpdateTransitionType();
             switch (_transitionType)
             {
                 case TransitionType.Default:
