@@ -90,20 +90,19 @@ namespace SyteRen.CustomControls
             }
 
             
-            // Numeric entries accept sign and decimal point. API 21 and 22 use the overload
+            // Numeric entries accept sign and decimal point. Versions before API 26 use the overload
             // without a locale. Later versions pass an English locale so the separator follows
             // English rules.
             if (Control != null && e.NewElement != null && e.NewElement.Keyboard == Keyboard.Numeric)
             {
                 Java.Util.Locale locale = new Java.Util.Locale("en");
-                if ((int)Android.OS.Build.VERSION.SdkInt == 21 ||
-                    (int)Android.OS.Build.VERSION.SdkInt == 22)
+                if ((int)Android.OS.Build.VERSION.SdkInt < 26)
                     Control.KeyListener = DigitsKeyListener.GetInstance(true, true);
                 else
                     Control.KeyListener = DigitsKeyListener.GetInstance(locale, true, true);
                 // Set after KeyListener because assigning a key listener also rewrites the input
                 // type.
-                Control.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal;
+                Control.InputType = Android.Text.InputTypes.ClassNumber | Android.Text.InputTypes.NumberFlagDecimal | Android.Text.InputTypes.NumberFlagSigned;
             }
         }
 
