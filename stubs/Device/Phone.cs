@@ -82,8 +82,9 @@ namespace GalteVio.Device
             toastMark = PhoneState.Toasts.Count; uriMark = PhoneState.OpenedUris.Count; crashMark = PhoneState.Crashes.Count;
             var launcher = typeof(GalteVio.Droid.MainActivity).Assembly.GetTypes()
                 .First(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true);
-            // A launch is a new app process: the NFC reader keeps no handlers of an earlier run.
+            // A launch is a new app process: the NFC reader and the messaging center keep no handlers of an earlier run.
             Plugin.NFC.NfcDevice.Reset();
+            typeof(MessagingCenter).GetMethod("ClearSubscribers", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
             PhoneState.Launch(launcher);
             WaitIdle();
         }
