@@ -2,7 +2,7 @@ using Xunit;
 
 namespace GalteVio.Tests
 {
-    /// <summary>Accounts, roles and the extended-functions menu (issues 6, 8, 12), run from the home screen.</summary>
+    /// <summary>Accounts, roles and the extended-functions menu, run from the home screen.</summary>
     [Collection("phone")]
     public class AccountTests
     {

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace GalteVio.Tests
 {
-    /// <summary>Start-up, product journeys, ACT cards, about us and the update check (issues 10 and 14).</summary>
+    /// <summary>Start-up, product journeys, ACT cards, about us and the update check.</summary>
     [Collection("phone")]
     public class JourneyTests
     {

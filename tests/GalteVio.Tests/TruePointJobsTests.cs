@@ -76,7 +76,7 @@ namespace GalteVio.Tests
             Assert.Contains("TruePoint location: Kho Thủ Đức", f.Do("tap btnChangeTruePoint", "nfc 04D1"));
         }
 
-        /// <summary>Issue 9: initial data for two tags (a material, with an extra-info row), then their import to processing.</summary>
+        /// <summary>Initial data for two tags (a material, with an extra-info row), then their import to processing.</summary>
         [Fact]
         public void RecordInitialDataThenImportToProcessing()
         {
@@ -139,7 +139,7 @@ namespace GalteVio.Tests
             }
         }
 
-        /// <summary>Issue 9: tags the server refuses come back marked, the others ticked (initial data, both imports).</summary>
+        /// <summary>Tags the server refuses come back marked, the others ticked (initial data, both imports).</summary>
         [Fact]
         public void RefusedTagsAreMarked()
         {
