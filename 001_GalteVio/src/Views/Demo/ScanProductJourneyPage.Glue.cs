@@ -3,11 +3,11 @@ using Xamarin.Forms;
 namespace GalteVio.Views.Demo
 {
     // Joins the pieces of the page: the scan-mode icon the code switches (no XAML names it) and
-    // the scopes the decompiled card template `fn` looks resources and names up in.
+    // the scopes the card template JourneyCardTemplate looks resources and names up in.
     public partial class ScanProductJourneyPage
     {
         private Image IconChanged = new Image();
 
-        private sealed partial class fn { internal object[] parentValues = new object[0]; }
+        private sealed partial class JourneyCardTemplate { internal object[] parentValues = new object[0]; }
     }
 }

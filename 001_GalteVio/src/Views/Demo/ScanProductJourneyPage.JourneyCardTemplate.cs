@@ -11,7 +11,7 @@ namespace GalteVio.Views.Demo
 {
     public partial class ScanProductJourneyPage : ContentPage
     {
-        private sealed partial class fn
+        private sealed partial class JourneyCardTemplate
         {
             /// <summary>
             /// Equals a light grey of about 228/255 on each channel, fully opaque.

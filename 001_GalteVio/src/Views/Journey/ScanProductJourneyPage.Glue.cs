@@ -2,14 +2,14 @@ using Xamarin.Forms;
 
 namespace GalteVio.Views.Journey
 {
-    // Joins the decompiled journey card `ep` to the page: its page reference and its two nested
+    // Joins the journey card template JourneyCardTemplate to the page: its page reference and its two nested
     // row templates, the material row (CreateMaterialItemTemplate) and the "- TenDonVi: GiaTri" row;
     // and the extra-info rows, by Type: text and link (CreateDetailTemplate), images, videos.
     public partial class ScanProductJourneyPage
     {
         private void LoadJourneyTemplate()
         {
-            BindableLayout.SetItemTemplate(JourneyList, new DataTemplate(new ep { root = this }.LoadDataTemplate));
+            BindableLayout.SetItemTemplate(JourneyList, new DataTemplate(new JourneyCardTemplate { root = this }.LoadDataTemplate));
             var images = new DataTemplate(() =>
             {
                 var list = new StackLayout { Orientation = StackOrientation.Horizontal, Spacing = 15 };
@@ -23,7 +23,7 @@ namespace GalteVio.Views.Journey
             });
         }
 
-        private sealed partial class ep { internal ScanProductJourneyPage root; }
+        private sealed partial class JourneyCardTemplate { internal ScanProductJourneyPage root; }
 
         private sealed class eq
         {

@@ -13,7 +13,7 @@ namespace GalteVio.Views.Journey
 
     public partial class ScanProductJourneyPage : ContentPage
     {
-        private sealed partial class ep
+        private sealed partial class JourneyCardTemplate
         {
             /// <summary>
             /// Builds one journey card for a bound item and is used as a DataTemplate factory, so

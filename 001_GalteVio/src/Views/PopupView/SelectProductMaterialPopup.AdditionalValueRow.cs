@@ -12,7 +12,7 @@ namespace GalteVio.Views.PopupView
 
     public partial class SelectProductMaterialPopup : PopupPage
     {
-        private sealed partial class bu
+        private sealed partial class AdditionalValueRow
         {
             /// <summary>
             /// Builds one row: name, amount entry, tappable unit and remove icon in four columns,

@@ -9,7 +9,7 @@ namespace GalteVio.Views.PopupView
 {
     // What the code-built InitializeComponent and the callers ask of the popup: the constructor
     // its callers use, the view model, the confirm event, the handlers it wires and its row
-    // templates (the additional-value row is the decompiled `bu`).
+    // templates (the additional-value row is AdditionalValueRow).
     public partial class SelectProductMaterialPopup
     {
         public VMSelectProductMaterial PageViewModel;
@@ -52,9 +52,9 @@ namespace GalteVio.Views.PopupView
         private sealed class AdditionalValueItemTemplate
         {
             internal SelectProductMaterialPopup root;
-            internal object LoadDataTemplate() => new bu { parentValues = new object[] { root } }.LoadDataTemplate();
+            internal object LoadDataTemplate() => new AdditionalValueRow { parentValues = new object[] { root } }.LoadDataTemplate();
         }
 
-        private sealed partial class bu { internal object[] parentValues = new object[0]; }
+        private sealed partial class AdditionalValueRow { internal object[] parentValues = new object[0]; }
     }
 }
