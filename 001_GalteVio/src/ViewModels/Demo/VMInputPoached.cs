@@ -209,10 +209,10 @@ namespace GalteVio.ViewModels.Demo
             switch (GateID.ChucNangClient)
             {
                 case 19://// kích hoạt truepoint    19
-                    filteryoSerViceActionTruePoint();
+                    SendActivation();
                     break;
                 case 26: //// kích hoạt lưu thông     26
-                    filteryoSerViceActionTruePoint();
+                    SendActivation();
                     break;
                 case 25: ////nhập kho lưu thông
                     APINhapXuat = "/api/TrueData/NhapKho";
@@ -225,11 +225,11 @@ namespace GalteVio.ViewModels.Demo
                         reader.ResultEvent += (s, e) =>
                         {
                             RootIDProduct = e.ToString();
-                            filteryoSerVice();
+                            SendIntake();
                         };
                     }
                     else
-                        filteryoSerVice();
+                        SendIntake();
                     break;
                 default:
                     break;
@@ -239,7 +239,7 @@ namespace GalteVio.ViewModels.Demo
         /// Sends every scanned tag ID to the activation API in the background and clears the list
         /// only when both the call and the server report success.
         /// </summary>
-        void filteryoSerViceActionTruePoint()
+        void SendActivation()
         {
             BusyPopupPage busyPage = new BusyPopupPage();
             PopupNavigation.Instance.PushAsync(busyPage);
@@ -274,7 +274,7 @@ namespace GalteVio.ViewModels.Demo
         /// Intake send: first obtains a non-mock GPS position, then posts tags with the product,
         /// parent label, customer and user IDs.
         /// </summary>
-        async void filteryoSerVice()
+        async void SendIntake()
         {
             BusyPopupPage busyPage = new BusyPopupPage();
             try
