@@ -211,12 +211,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                      {
                                          if (rsl.Contains(_item.StickID))
                                          {
-                                             _item.Status = "\uF00D";
+                                             _item.Status = fontHelper.ICON_TIMES;
                                              _item.Colorstatus = Color.Red.GetHexString();
                                          }
                                          else
                                          {
-                                             _item.Status = "\uF00C";
+                                             _item.Status = fontHelper.ICON_CHECK;
                                              _item.Colorstatus = Color.Green.GetHexString();
                                          }
                                      }

@@ -257,12 +257,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                             {
                                                 if (errorRFID.Contains(item.StickID))
                                                 {
-                                                    item.Status = "\uF00D";
+                                                    item.Status = BeldaNex.FontAwesomeIcon.Close;
                                                     item.Colorstatus = Color.Red.GetHexString();
                                                 }
                                                 else
                                                 {
-                                                    item.Status = "\uF00C";
+                                                    item.Status = BeldaNex.FontAwesomeIcon.Check;
                                                     item.Colorstatus = Color.Green.GetHexString();
                                                 }
                                             }

@@ -806,12 +806,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                     {
                                         // These are FontAwesome glyph codes for the cross and tick
                                         // icons.
-                                        item.Status = "\uF00D";
+                                        item.Status = icon.ICON_TIMES;
                                         item.Colorstatus = Color.Red.GetHexString();
                                     }
                                     else
                                     {
-                                        item.Status = "\uF00C";
+                                        item.Status = icon.ICON_CHECK;
                                         item.Colorstatus = Color.Green.GetHexString();
                                     }
                                 }
@@ -909,12 +909,12 @@ namespace GalteVio.ViewModels.ProductDataTracking
                                 {
                                     if (items.Contains(item.StickID))
                                     {
-                                        item.Status = "\uF00D";
+                                        item.Status = icon.ICON_TIMES;
                                         item.Colorstatus = Color.Red.GetHexString();
                                     }
                                     else
                                     {
-                                        item.Status = "\uF00C";
+                                        item.Status = icon.ICON_CHECK;
                                         item.Colorstatus = Color.Green.GetHexString();
                                     }
                                 }
