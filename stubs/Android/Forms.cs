@@ -29,8 +29,6 @@ namespace Xamarin.Forms
         public static void Init(Context activity, Bundle bundle)
         {
             // Each start subscribes anew: the phone clears the messaging center at a launch, as a new process has none.
-            MessagingCenter.Unsubscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName);
-            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName);
             MessagingCenter.Subscribe<Page, AlertArguments>(subscriber, Page.AlertSignalName, (page, args) => { lock (PhoneState.Dialogs) PhoneState.Dialogs.Add(args); });
             MessagingCenter.Subscribe<Page, ActionSheetArguments>(subscriber, Page.ActionSheetSignalName, (page, args) => { lock (PhoneState.Dialogs) PhoneState.Dialogs.Add(args); });
             if (initialized) return;
