@@ -149,10 +149,9 @@ public static class Tracking
         var ids = c.Ids("Rfid");
         if (Check(c, ids, id => NotItem(st, id) ?? (st.TagOf(id) is not Tag t ? "Tem chưa được ghi dữ liệu" : t.Sold ? "Sản phẩm đã bán"
             : LastAt(st, id, p.Id) is not Event e || e.Role == 24 ? "Tem không có trong kho tại TruePoint này" : null)) is object bad) return bad;
-        // The app swaps the two id fields depending on the sale switch: decide by what the id names.
-        var dest = c.S("GuidTruePointXuatKho") ?? c.S("GuidKhachHangXuatKho");
-        var point = st.PointById(dest);
-        var cust = st.Customers.FirstOrDefault(k => string.Equals(k.ID, dest, StringComparison.OrdinalIgnoreCase) && k.Scope == u.Scope);
+        // A TruePoint receiver (a transfer) comes in GuidTruePointXuatKho, a listed customer (a sale) in GuidKhachHangXuatKho.
+        var point = st.PointById(c.S("GuidTruePointXuatKho"));
+        var cust = st.Customers.FirstOrDefault(k => string.Equals(k.ID, c.S("GuidKhachHangXuatKho"), StringComparison.OrdinalIgnoreCase) && k.Scope == u.Scope);
         var sale = point == null;
         if (point == null && cust == null && !(c.B("IsXuatBan") == true && !string.IsNullOrWhiteSpace(c.S("HoTenNguoiMua")))) return Api.Fail("Vui lòng chọn nơi nhận");
         if (point != null && point.Id == p.Id) return Api.Fail("Nơi nhận trùng TruePoint hiện tại");

@@ -100,15 +100,15 @@ namespace GalteVio.ViewModels.ProductDataTracking
                         switch (s)
                         {
                             case SelectCustomerPopup.ItemSelected.TruePoint:
-                                // A TruePoint choice sets _isXuatBan. If it has no name, the
-                                // translated receiver label is shown instead.
-                                _isXuatBan = true; //Xuat ban
+                                // A TruePoint choice clears _isXuatBan: a transfer, not a sale.
+                                // If it has no name, the translated receiver label is shown instead.
+                                _isXuatBan = false; //khong xuat ban
                                 Customer = new MCustomer { ID = e.ID };
                                 NameItemSelect = string.IsNullOrEmpty(e.HoTen) ? App.translateMarkup.GetTranslate("CustomerReceiver") : e.HoTen;
                                 break;
-                            // A listed customer clears _isXuatBan and shows the customer name.
+                            // A listed customer sets _isXuatBan (a sale) and shows the customer name.
                             case SelectCustomerPopup.ItemSelected.Customer:
-                                _isXuatBan = false; //khong xuat ban
+                                _isXuatBan = true; //Xuat ban
                                 Customer = new MCustomer { ID = e.ID };
                                 NameItemSelect = e.HoTen;
                                 break;
