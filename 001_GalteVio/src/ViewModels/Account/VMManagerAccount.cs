@@ -62,8 +62,8 @@ namespace GalteVio.ViewModels.Account
             ClickPage = new AsyncCommand<MRoleGroupUser>(ClickPageAction);
             ChangeTruePointCommand = new Command(ChangeTruePointAction);
 
-            // The role list is loaded before the visibility flag is set. On the admin path this
-            // call blocks the constructor until the request returns.
+            // Both role paths load the list on a worker thread, so the constructor returns before
+            // the list is filled.
             LoadFunctionUser(dinhDanh);
 
             // Shown only when a non-blank point name exists. Both scan handlers set this to true
@@ -527,12 +527,11 @@ namespace GalteVio.ViewModels.Account
         private void LoadFunctionUser(int dinhDanh)
         {
             // The admin flag must be present in Application.Current.Properties and must be a
-            // boolean, or this cast throws inside the constructor. The admin path loads roles on
-            // the calling thread. The user path loads them on a worker thread, so the constructor
-            // returns before that list is filled.
+            // boolean, or this cast throws inside the constructor. Both paths load roles on a
+            // worker thread, so the constructor returns before that list is filled.
             if ((bool)Application.Current.Properties["IsAdmin"])
             {
-                SetRoleNhaQuanLyTrueData(dinhDanh);
+                Task.Run(() => SetRoleNhaQuanLyTrueData(dinhDanh));
             }
             else
             {
@@ -546,6 +545,8 @@ namespace GalteVio.ViewModels.Account
         /// </summary>
         private void SetRoleNhaQuanLyTrueData(int fortype)
         {
+            // The entries are gathered here and reach the bound List on the main thread below.
+            var List = new System.Collections.ObjectModel.ObservableCollection<MRoleGroupUser>();
             MRoleGroupUser_RS Model = new MRoleGroupUser_RS();
             if (request.Requests(ref Model, "/api/User/GetRoleUser",
                     new MRoleGroupUser_RQ
@@ -666,10 +667,10 @@ namespace GalteVio.ViewModels.Account
                 NameGate = App.translateMarkup.GetTranslate(EnumList.ChucNangXacNhanEnums.DoiMatKhau.GetDescription())
             });
 
-            // The state change is posted to the main thread even though this path runs on the
-            // caller's thread. This keeps both role paths ending the same way.
+            // Success is set on the main thread with the entries, as on the user path.
             Device.BeginInvokeOnMainThread(() =>
             {
+                foreach (var entry in List) this.List.Add(entry);
                 MainState = LayoutState.Success;
             });
         }
