@@ -157,7 +157,7 @@ namespace GalteVio.Views.Logistic
             txtTen.CustomBackgroundColor = Color.Transparent;
             txtTen.SetValue(Grid.ColumnProperty, 1);
             txtTen.SetValue(InputView.KeyboardProperty, (Keyboard)new KeyboardTypeConverter().ConvertFromInvariantString("Default"));
-            txtTen.SetBinding(Entry.TextProperty, new Binding("TextCMND"));
+            txtTen.SetBinding(Entry.TextProperty, new Binding("TextName"));
             txtTen.TextColor = (Color)Application.Current.Resources["ThemeTextColor"];
             txtTen.SetValue(Entry.FontSizeProperty, 14d);
             txtTen.SetValue(Entry.FontAttributesProperty, new FontAttributesConverter().ConvertFromInvariantString("Bold"));
@@ -202,7 +202,7 @@ namespace GalteVio.Views.Logistic
             txtSoDienThoai.CustomBackgroundColor = Color.Transparent;
             txtSoDienThoai.SetValue(Grid.ColumnProperty, 1);
             txtSoDienThoai.SetValue(InputView.KeyboardProperty, (Keyboard)new KeyboardTypeConverter().ConvertFromInvariantString("Default"));
-            txtSoDienThoai.SetBinding(Entry.TextProperty, new Binding("TextCMND"));
+            txtSoDienThoai.SetBinding(Entry.TextProperty, new Binding("TextPhone"));
             txtSoDienThoai.TextColor = (Color)Application.Current.Resources["ThemeTextColor"];
             txtSoDienThoai.SetValue(Entry.FontSizeProperty, 14d);
             txtSoDienThoai.SetValue(Entry.FontAttributesProperty, new FontAttributesConverter().ConvertFromInvariantString("Bold"));
