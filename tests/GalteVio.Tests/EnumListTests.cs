@@ -10,6 +10,8 @@ namespace GalteVio.Tests
         {
             Assert.Equal("English", EnumList.GetEnumDescription(EnumList.LanguageEnums.en));
             Assert.Null(EnumList.GetEnumDescription((EnumList.LanguageEnums)7));
+            Assert.Equal("ResultRFIDList", EnumList.GetEnumDescription(EnumList.KeyValue.TraDanhSachKetQua));
+            Assert.Equal("NFCMessageReceived_Product", EnumList.GetEnumDescription(EnumList.KeyValue.NhapSanPham));
         }
     }
 }

@@ -135,13 +135,8 @@ namespace GalteVio.Enums
             [DescriptionAttribute("ResultRFIDList")]
             TraDanhSachKetQua = 5,
 
-            /// <summary>
-            /// NhapSanPham shares the value 5 with TraDanhSachKetQua, so the two are the same value
-            /// at runtime and GetEnumDescription returns the description of whichever name
-            /// Enum.GetName picks for 5.
-            /// </summary>
             [DescriptionAttribute("NFCMessageReceived_Product")]
-            NhapSanPham = 5,
+            NhapSanPham = 18,
 
             [DescriptionAttribute("NFCMessageReceived_SUTruePointSettingPage")]
             SuperUserTruePointSetting = 6,
