@@ -35,14 +35,13 @@ namespace GalteVio.ViewModels.Flyout
         }
         /// <summary>
         /// Called with the message payload, which is ignored; all values are re-read from
-        /// application properties. Both the bool cast and the string read use "supplier_id", so
-        /// that value must be a bool.
+        /// application properties. The sign-in flag is a bool cast of "supplier_id".
         /// </summary>
         private void SignInChanged(string obj)
         {
             IsSignedIn = (bool)Application.Current.Properties["supplier_id"];
             Member_name = (Application.Current.Properties["supplier_name"]).ToString();
-            Member_email = (Application.Current.Properties["supplier_id"]).ToString();
+            Member_email = (Application.Current.Properties["supplier_email"]).ToString();
         }
         private void InitMenuItems()
         {
