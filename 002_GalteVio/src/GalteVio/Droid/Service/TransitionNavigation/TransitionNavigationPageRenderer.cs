@@ -58,25 +58,23 @@ namespace GalteVio.Droid.Service.TransitionNavigation
                     break;
              
                     case TransitionType.FlipHorizontal:
-                     // These literals must equal the app's generated animation resource IDs. If
-                     // they stop matching, the transaction gets the wrong resource or none.
-                     transaction.SetCustomAnimations(2130772010, 2130772011, 2130772011, 2130772010);
+                     transaction.SetCustomAnimations(Resource.Animation.flip_horizontal_in, Resource.Animation.flip_horizontal_out, Resource.Animation.flip_horizontal_out, Resource.Animation.flip_horizontal_in);
                     break;
                 case TransitionType.FlipVertical:
-                    transaction.SetCustomAnimations(2130772012, 2130772013, 2130772013, 2130772012);
+                    transaction.SetCustomAnimations(Resource.Animation.flip_vertical_in, Resource.Animation.flip_vertical_out, Resource.Animation.flip_vertical_out, Resource.Animation.flip_vertical_in);
                     break;
 
                 case TransitionType.CrossFade:
-                    transaction.SetCustomAnimations(2130772022, 2130772023);
+                    transaction.SetCustomAnimations(Resource.Animation.fade_in, Resource.Animation.fade_out);
                     break;
 
                 case TransitionType.Push:
                     // Push and SlideUp use the same four IDs in opposite order, so each plays the
                     // other's motion.
                     if (isPush)
-                        transaction.SetCustomAnimations(2130771997, 2130772006, 2130771999, 2130772004);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_left, Resource.Animation.exit_to_right, Resource.Animation.enter_from_right, Resource.Animation.exit_to_left);
                     else
-                        transaction.SetCustomAnimations(2130771999, 2130772004, 2130771997, 2130772006);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_right, Resource.Animation.exit_to_left, Resource.Animation.enter_from_left, Resource.Animation.exit_to_right);
                     break;
 
                 // The app's own Android types (home, extended functions, packing) slide the new
@@ -87,25 +85,25 @@ namespace GalteVio.Droid.Service.TransitionNavigation
                 case TransitionType.Horizontal:
                 case TransitionType.SlideUp:
                     if (isPush)
-                        transaction.SetCustomAnimations(2130771999, 2130772004, 2130771997, 2130772006);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_right, Resource.Animation.exit_to_left, Resource.Animation.enter_from_left, Resource.Animation.exit_to_right);
                     else
-                        transaction.SetCustomAnimations(2130771997, 2130772006, 2130771999, 2130772004);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_left, Resource.Animation.exit_to_right, Resource.Animation.enter_from_right, Resource.Animation.exit_to_left);
                     break;
 
                 case TransitionType.SlideDown:
                     // SlideDown and SlideRight likewise share one set of IDs with push and pop
                     // reversed.
                     if (isPush)
-                        transaction.SetCustomAnimations(2130772000, 2130772003, 2130771996, 2130772007);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_top, Resource.Animation.exit_to_bottom, Resource.Animation.enter_from_bottom, Resource.Animation.exit_to_top);
                     else
-                        transaction.SetCustomAnimations(2130771996, 2130772007, 2130772000, 2130772003);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_bottom, Resource.Animation.exit_to_top, Resource.Animation.enter_from_top, Resource.Animation.exit_to_bottom);
                     break;
 
                 case TransitionType.SlideRight:
                     if (isPush)
-                        transaction.SetCustomAnimations(2130771996, 2130772007, 2130772000, 2130772003);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_bottom, Resource.Animation.exit_to_top, Resource.Animation.enter_from_top, Resource.Animation.exit_to_bottom);
                     else
-                        transaction.SetCustomAnimations(2130772000, 2130772003, 2130771996, 2130772007);
+                        transaction.SetCustomAnimations(Resource.Animation.enter_from_top, Resource.Animation.exit_to_bottom, Resource.Animation.enter_from_bottom, Resource.Animation.exit_to_top);
                     break;
             }
         }
