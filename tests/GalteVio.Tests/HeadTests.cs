@@ -132,6 +132,13 @@ namespace GalteVio.Tests
             f.Do("type txtNameStore Kho B");
             var box = Assert.IsType<GradientDrawable>(entry.Control.Background);
             Assert.Equal((0, 0), (box.StrokeWidth, (int)box.Color.A));
+
+            // A bordered entry with no fill of its own keeps the white fill of first setup once it loses focus.
+            TruePoint("7A7A0001");
+            var picker = f.Do("back", "tap btnChangeTruePoint", "nfc 7A7A0001", "tap Record initial data", "nfc 04E1", "tap Select product name", "tap Ingredient", "tap Cà phê nhân", "tap Additional information");
+            f.Do("tap " + picker.Split('\n').Select(l => l.Substring(l.IndexOf(' ') + 1)).Last(l => l.EndsWith(" Additional information")), "tap Khối lượng", "type giá trị 5");
+            box = Assert.IsType<GradientDrawable>(Renderer<EntryRenderer>(Shown<BorderlessEntry>()).Control.Background);
+            Assert.Equal("#FFFFFFFF", box.Color.ToString());
         }
 
         [Fact]

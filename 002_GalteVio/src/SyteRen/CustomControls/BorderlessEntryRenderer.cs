@@ -119,8 +119,9 @@ namespace SyteRen.CustomControls
                 Device.BeginInvokeOnMainThread(() =>
                 {
                     // The focus highlight is a blue stroke one pixel wider than BorderWidth, on
-                    // white. Otherwise the configured colours are applied without the transparency
-                    // checks used at first setup.
+                    // white. Otherwise the colours of first setup return: a transparent BorderColor
+                    // gives black, and on a bordered entry a transparent CustomBackgroundColor gives
+                    // white.
                     if (Customcontrol.IsFocused && Customcontrol.IsForcusColorChange)
                     {
                         var d = new GradientDrawable();
@@ -133,8 +134,8 @@ namespace SyteRen.CustomControls
                     {
                         var d = new GradientDrawable();
                         d.SetCornerRadius((float)Customcontrol.BorderCornerRadiusAndroid);
-                        d.SetStroke(Customcontrol.BorderWidth, Customcontrol.BorderColor.ToAndroid());
-                        d.SetColor(Customcontrol.CustomBackgroundColor.ToAndroid());
+                        d.SetStroke(Customcontrol.BorderWidth, (Customcontrol.BorderColor.GetHexString() != "#00000000" ? Customcontrol.BorderColor : Xamarin.Forms.Color.Black).ToAndroid());
+                        d.SetColor((Customcontrol.BorderWidth != 0 && Customcontrol.CustomBackgroundColor.GetHexString() == "#00000000" ? Xamarin.Forms.Color.White : Customcontrol.CustomBackgroundColor).ToAndroid());
                         Control.SetBackground(d);
                     }
 
